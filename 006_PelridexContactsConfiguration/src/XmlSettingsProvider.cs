@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Drawing;
+using System.Xml.Linq;
+
+namespace Pelridex.Contacts.Configuration
+{
+	/// <summary>
+	/// This reads and writes settings as child elements of one XElement that a subclass supplies,
+	/// using the property name as the element name.
+	/// </summary>
+	internal abstract class XmlSettingsProviderBase : SettingsProvider
+	{
+		XElement settingsRootElement;
+
+		protected abstract XElement GetSettingsRootElement();
+
+		//Obviously this is a fake application name to pass the security check in .NET 4/.NET 4.5 SettingsProvider, so that
+		//SettingsInSimpleXml are not stored using .NET API.
+		public override string ApplicationName
+		{
+			get
+			{
+				//The string value is used in .NET 4.5 Settings Provider
+				return "Contacts Express Ultimate";
+			}
+			set
+			{
+			}
+		}
+
+		public override void Initialize(string name, NameValueCollection col)
+		{
+			// The name passed in is ignored and ApplicationName is used in its place. The root
+			// element is fetched once here, so a later ReplaceWith on the document leaves this
+			// provider holding the detached element.
+			base.Initialize(this.ApplicationName, col);
+			this.settingsRootElement = GetSettingsRootElement();
+		}
+
+		public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context, SettingsPropertyCollection collection)
+		{
+			SettingsPropertyValueCollection spvc = new SettingsPropertyValueCollection();
+
+			foreach (SettingsProperty pro in collection)
+			{
+				XElement xel = this.settingsRootElement.Element(pro.Name);
+				SettingsPropertyValue property = new SettingsPropertyValue(pro);
+				property.IsDirty = false;
+				if (xel != null)
+				{
+					// These checks go by the default value's type name, because the provider
+					// stores these types in its own text formats, not in the SettingsBase
+					// serialized form.
+					if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Color")
+					{
+						property.PropertyValue = ParseToColor(xel.Value);
+					}
+					else if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Point")
+					{
+						property.PropertyValue = ParseToPoint(xel.Value);
+					}
+					else if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Size")
+					{
+						property.PropertyValue = ParseToSize(xel.Value);
+					}
+					else
+					{
+						// Other types are deserialized from this text by the settings base when
+						// the value is first read.
+						property.SerializedValue = xel.Value;
+						property.Deserialized = false;
+					}
+				}
+				else
+				{
+					// A missing element falls back to the attribute default, or to an empty string
+					// when there is none.
+					property.SerializedValue = pro.DefaultValue == null ? String.Empty : pro.DefaultValue;
+				}
+
+				spvc.Add(property);
+			}
+			return spvc;
+		}
+
+		public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection collection)
+		{
+			foreach (SettingsPropertyValue pro in collection)
+			{
+				if (pro.IsDirty)
+				{
+					XElement xel = this.settingsRootElement.Element(pro.Name);
+					if (xel == null)
+					{
+						xel = new XElement(pro.Name);
+						this.settingsRootElement.Add(xel);
+					}
+					if (pro.PropertyValue is Color)
+					{
+						Color color = (Color)pro.PropertyValue;
+						// A colour is stored as its signed ARGB integer, for example opaque white
+						// becomes -1. Point and Size use their serialized text, such as "10, 10".
+						xel.Value = Convert.ToString(color.ToArgb());
+					}
+					else
+						xel.Value = pro.SerializedValue.ToString();
+				}
+			}
+		}
+
+
+		/// <summary>
+		/// This expects "x, y" as written for Point, for example "10, 10". Any other shape or a
+		/// non-integer part gives (0,0).
+		/// </summary>
+		static Point ParseToPoint(string s)
+		{
+			string[] sa = s.Split(new char[] { ',' });
+			int x, y;
+
+			if (sa.Length == 2)
+			{
+				if (Int32.TryParse(sa[0], out x) && Int32.TryParse(sa[1], out y))
+					return new Point(x, y);
+				else
+					return new Point(0, 0);
+			}
+			else
+				return new Point(0, 0);
+		}
+
+		static Size ParseToSize(string s)
+		{
+			string[] sa = s.Split(new char[] { ',' });
+			int x, y;
+
+			if (sa.Length == 2)
+			{
+				if (Int32.TryParse(sa[0], out x) && Int32.TryParse(sa[1], out y))
+					return new Size(x, y);
+				else
+					return new Size(0, 0);
+			}
+			else
+				return new Size(0, 0);
+
+		}
+
+		/// <summary>
+		/// 0, meaning a fully transparent black, is read as White, and so is any text that does not
+		/// parse.
+		/// </summary>
+		static Color ParseToColor(string s)
+		{
+			int argb = 0;
+			if (Int32.TryParse(s, out argb))
+			{
+				if (argb == 0)
+					return Color.White;
+				else
+					return Color.FromArgb(argb);
+			}
+			else
+				return Color.White;
+
+
+		}
+
+	}
+
+
+	internal class WindowsOptionsProvider : XmlSettingsProviderBase
+	{
+		protected override XElement GetSettingsRootElement()
+		{
+			return SettingsInSimpleXml.Instance.WindowsOptionsElement;
+		}
+	}
+
+	internal class WindowsLayoutsSettingsProvider : XmlSettingsProviderBase
+	{
+		protected override XElement GetSettingsRootElement()
+		{
+			return SettingsInSimpleXml.Instance.WindowsLayoutsSettingsElement;
+		}
+	}
+
+}

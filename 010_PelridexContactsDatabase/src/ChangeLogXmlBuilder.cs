@@ -1,0 +1,222 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using System.Data.Common;
+using System.Data;
+using Pelridex.Common.Database;
+using Pelridex.Contacts;
+using System.Diagnostics;
+using Pelridex.Contacts.Database;
+using Pelridex.Contacts.Configuration.NavigationData;
+
+namespace Pelridex.Contacts.Database
+{
+    /// <summary>
+    /// Generate XML for change log
+    /// </summary>
+    public class ChangeLogXmlBuilder : OcDatabaseBase
+    {
+        XElement xml;
+        XElement changesElement;
+        string lastAnchorText;
+
+        XElement deletionElement;
+
+        /// <summary>
+        /// The Delete group is created and appended on first use only, so a log with no deletions
+        /// has no empty Delete element. Update and New follow the same rule.
+        /// </summary>
+        XElement DeletionElement
+        {
+            get
+            {
+                if (deletionElement == null)
+                {
+                    deletionElement = new XElement("Delete");
+                    changesElement.Add(deletionElement);
+                }
+
+                return deletionElement;
+            }
+        }
+
+        XElement updateElement;
+
+        XElement UpdateElement
+        {
+            get
+            {
+                if (updateElement == null)
+                {
+                    updateElement = new XElement("Update");
+                    changesElement.Add(updateElement);
+                }
+
+                return updateElement;
+            }
+        }
+
+        XElement newElement;
+
+        XElement NewElement
+        {
+            get
+            {
+                if (newElement == null)
+                {
+                    newElement = new XElement("New");
+                    changesElement.Add(newElement);
+                }
+
+                return newElement;
+            }
+        }
+
+        public ChangeLogXmlBuilder()
+        {
+        }
+
+        public XElement GenerateXml(DateTime lastAnchor)
+        {
+            Trace.WriteLine("Generating XML of change log...");
+            // Deleted contacts are only reported when a real anchor is given; the minimum value
+            // means a full export, where deletions have nothing to apply to.
+            var retrieveDeletion = lastAnchor > DateTime.MinValue;
+            // Moving the anchor forward one second makes the strict ">" comparisons skip rows
+            // stamped in the anchor's own second, so 10:00:00 becomes '10:00:01'.
+            lastAnchor = lastAnchor.AddSeconds(1);
+            // The text keeps its quotes because it is spliced directly into the SQL below and also
+            // written out as the LastAnchor value.
+            lastAnchorText = "'" + lastAnchor.ToString("yyyy-MM-dd HH:mm:ss")+"'";
+            
+            changesElement = new XElement("Changes");
+            xml = new XElement("OpenContactsChangeLog",
+                new XElement("LastAnchor", lastAnchorText),
+                new XElement("Source", "Contacts Express"),
+                new XElement("SourceVersion", "2.0"),
+                changesElement
+                );
+            // These are cleared so a second call on the same builder never adds to the groups of
+            // the previous document.
+            deletionElement = null;
+            updateElement = newElement = null;
+
+            // The order of these calls sets the order of the groups under Changes, because each
+            // group is appended when it first gets a child.
+            if (retrieveDeletion)
+                HandleDeletedContacts();
+            HandleNewContacts();
+            HandleUpdatedContacts();            
+            return xml;
+        }
+
+        // <D ID="2"/> 
+
+        private void HandleDeletedContacts()
+        {
+            using (ReaderHelper ds = dbAccess.ReadQuery(string.Format("select ContactId as id from DeletionLog where DeletionTime>{0}", lastAnchorText)))
+            {
+                while (ds.Read())
+                {
+                    DeletionElement.Add(new XElement("D", new XAttribute("ID", ds.GetInt64("Id")))); ;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The flag is true for new contacts and false for updated ones. Each row must contain
+        /// IsCompany, Id and the six name and notes columns read below.
+        /// </summary>
+        private void ProcessLoggedContacts(ReaderHelper ds, bool newOrUpdate)
+        {
+            Func<string, XElement> generateFieldElement = fieldName =>
+            {
+                string v = ds.GetString(fieldName);
+                return new XElement("Field",
+                     new XAttribute("Name", fieldName),
+                       new XAttribute("Section", string.Empty),
+                       v); ;
+            };
+
+            while (ds.Read())
+            {
+                short isCompany = ds.GetInt16("IsCompany");
+                long contactId = ds.GetInt64("Id");
+
+                XElement contactElement = new XElement("C",  //person or company
+                    new XAttribute("ID", contactId),
+                    new XAttribute("IsCompany", isCompany)
+                    );
+
+                if (newOrUpdate)
+                    NewElement.Add(contactElement);
+                else
+                    UpdateElement.Add(contactElement);
+
+                XElement fe = generateFieldElement("FullName");
+                // The full name is kept only for the trace line written after the section fields
+                // have been added.
+                string fullName = fe.Value;
+                if (fe != null)
+                    contactElement.Add(fe);
+
+                fe = generateFieldElement("Surname");
+                if (fe != null)
+                    contactElement.Add(fe);
+                fe = generateFieldElement("GivenName");
+                if (fe != null)
+                    contactElement.Add(fe);
+                fe = generateFieldElement("MidName");
+                if (fe != null)
+                    contactElement.Add(fe);
+                fe = generateFieldElement("Title");
+                if (fe != null)
+                    contactElement.Add(fe);
+                fe = generateFieldElement("Notes");
+                if (fe != null)
+                    contactElement.Add(fe);
+
+                // One extra query runs per contact to collect its section fields, each one tagged
+                // with its section name.
+                using (ReaderHelper ds2 = dbAccess.ReadQuery("select Sections.Name as SectionName, FieldName, FieldValue from SectionFields, sections where sections.id=sectionfields.sectionId and sections.ContactId =" + contactId.ToString()))
+                {
+                    while (ds2.Read())
+                    {
+                        contactElement.Add(new XElement("Field",
+                            new XAttribute("Name", ds2.GetString("FieldName")),
+                            new XAttribute("Section", ds2.GetString("SectionName")), ds2.GetString("FieldValue")));
+                    }
+                }
+                Trace.WriteLine((newOrUpdate ? "To add " : "To update ") + fullName);
+            }
+        }
+
+        // <C ID="2" IsCompany="0">
+        //      <Field Name="开始日期" Section="postal_address">2005-12-24</Field>
+        //  </C>
+        private void HandleNewContacts()
+        {
+            using (ReaderHelper ds = dbAccess.ReadQuery(string.Format("select * from People where CreateDate>{0}", lastAnchorText)))
+            {
+                ProcessLoggedContacts(ds, true);
+            }
+        }
+
+        private void HandleUpdatedContacts()
+        {
+            // A contact counts as updated only if it was created at or before the anchor and then
+            // had its own row, a section field or a field deletion changed after it. Contacts with
+            // field deletions are included even when they are new.
+            using (ReaderHelper dr = dbAccess.ReadQuery(string.Format("select distinct People.* from people, sectionfields where contactId=people.ID " + 
+                "and (( People.CreateDate<={0}  and People.DateModified>{0}) or (sectionfields.datemodified>{0} and People.CreateDate<={0})) " + 
+                "union distinct select distinct People.* from People, fielddeletionlog where contactId=people.ID and fielddeletionlog.changetime > {0}", lastAnchorText)))
+            {
+                ProcessLoggedContacts(dr, false);
+            }
+
+        }
+
+
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Collections.Specialized;
+
+namespace Pelridex.Contacts.WinComponents
+{
+    /// <summary>
+    /// Fills a ComboBox with installed font families that have a Regular style, and draws each name
+    /// in its own face.
+    /// </summary>
+    public class FontPickerAgent
+    {
+        ComboBox box;
+        StringCollection regularFontCollection = new StringCollection();
+        
+        public FontPickerAgent(ComboBox comboBox)
+        {
+            FontFamily[] families = System.Drawing.FontFamily.Families;
+            foreach (FontFamily aFamily in families)
+            {
+                if (aFamily.IsStyleAvailable(FontStyle.Regular))
+                    regularFontCollection.Add(aFamily.Name);
+            }
+
+            box = comboBox;
+            box.DropDownStyle = ComboBoxStyle.DropDownList;
+            // With owner draw, DrawItemHandler paints every item.
+            box.DrawMode = DrawMode.OwnerDrawVariable;
+            box.DrawItem += new DrawItemEventHandler(DrawItemHandler);
+
+            // The collection is bound, so combo indexes match collection indexes. FontName relies
+            // on this.
+            box.DataSource = regularFontCollection;
+        }
+
+        public string FontName
+        {
+            get
+            {
+                // Throws if nothing is selected (index -1).
+                return regularFontCollection[box.SelectedIndex];
+            }
+
+            set
+            {
+                // An unknown name falls back to the first font.
+                int i = regularFontCollection.IndexOf(value);
+                if (i >= 0)
+                    box.SelectedIndex = i;
+                else
+                    box.SelectedIndex = 0;
+            }
+        }
+
+
+        /// <summary>
+        /// e.Index can be -1 when the combo draws with no item, and indexing then throws.
+        /// </summary>
+        void DrawItemHandler(object sender, DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            e.Graphics.DrawString(regularFontCollection[e.Index], new Font(regularFontCollection[e.Index], box.Font.Size,
+                FontStyle.Regular), Brushes.Black, e.Bounds);
+        }
+
+
+    }
+}
