@@ -96,8 +96,10 @@ namespace Pelridex.Common.Database
             // The script runs on the shared connection without the current transaction. Passing
             // true to Execute enables auto-commit. The method never returns false, so failures
             // only show up as exceptions.
-            FbScript fbs = new FbScript(fileName);
-            FbBatchExecution fb = new FbBatchExecution(connection, fbs);
+            FbScript fbs = FbScript.LoadFromFile(fileName);
+            fbs.Parse();
+            FbBatchExecution fb = new FbBatchExecution(connection);
+            fb.AppendSqlStatements(fbs);
 
             fb.Execute(true);
             return true;

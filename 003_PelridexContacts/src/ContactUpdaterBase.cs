@@ -1,4 +1,3 @@
-using Pelridex.Interface;
 using System;
 using System.Collections.Generic;
 
@@ -188,7 +187,7 @@ namespace Pelridex.Contacts
                 }
                 else
                 {
-                    updateType = UpdateType.Added;
+                    updateType = UpdateType.Add;
                 }
 
             }
@@ -196,7 +195,7 @@ namespace Pelridex.Contacts
             {
                 if (IsEmptyField(modifiedField))
                 {
-                    updateType = UpdateType.Deleted;
+                    updateType = UpdateType.Delete;
                 }
                 else if (originalField.Value != modifiedField.Value ||
                     originalField.Name != modifiedField.Name || originalField.Order != modifiedField.Order)
@@ -263,14 +262,14 @@ namespace Pelridex.Contacts
                 }
                 else
                 {
-                    updateType = UpdateType.Added;
+                    updateType = UpdateType.Add;
                 }
             }
             else
             {
                 if (IsEmptySection(s2))
                 {
-                    updateType = UpdateType.Deleted;
+                    updateType = UpdateType.Delete;
                 }
                 else if (s1.Name != s2.Name || s1.Memo != s2.Memo ||
                     s1.Order != s2.Order)
@@ -292,7 +291,7 @@ namespace Pelridex.Contacts
             }
 
             // Fields of a deleted section are not handled one by one.
-            if (updateType != UpdateType.Deleted)
+            if (updateType != UpdateType.Delete)
             {
                 // Empty fields are deleted and detached first, so the backward loop only sees
                 // fields that have content.
@@ -370,7 +369,7 @@ namespace Pelridex.Contacts
             // replaced by the id that the add returns.
             this.ContactId = ModifiedContact.Id;
             if (ModifiedContact.Id == 0)
-                updateType = UpdateType.Added;
+                updateType = UpdateType.Add;
             else if (IsMainSectionModified())
                 updateType = UpdateType.Update;
 
@@ -379,7 +378,7 @@ namespace Pelridex.Contacts
                 case UpdateType.Update:
                     this.UpdateContactMain();
                     break;
-                case UpdateType.Added:
+                case UpdateType.Add:
                     this.ContactId = this.AddContactMain();
                     break;
                 default:
@@ -425,11 +424,11 @@ namespace Pelridex.Contacts
                 case UpdateType.Update:
                     this.UpdateSectionMain(section);
                     break;
-                case UpdateType.Added:
+                case UpdateType.Add:
                     // Fields of the new section are then added under this returned id.
                     currentSectionId = this.AddSectionMain(section);
                     break;
-                case UpdateType.Deleted:
+                case UpdateType.Delete:
                     currentSectionId = section.Id;
                     this.DeleteSection(section);
                     break;
@@ -445,10 +444,10 @@ namespace Pelridex.Contacts
                 case UpdateType.Update:
                     this.UpdateField(field);
                     break;
-                case UpdateType.Added:
+                case UpdateType.Add:
                     this.AddField(sectionId, field);
                     break;
-                case UpdateType.Deleted:
+                case UpdateType.Delete:
                     this.DeleteField(field);
                     field.DetachFromSection();
                     break;

@@ -127,22 +127,22 @@ namespace Pelridex.Contacts
                     string reason = string.Empty;
                     switch (sx.Reason)
                     {
-                        case ReasonOfFailingSavingContact.ContactNameOccupied:
+                        case ReasonOfFailingSavingContact.ContactExists:
                             reason = "A contact with identical name may already exist.";
                             break;
-                        case ReasonOfFailingSavingContact.SqlLimitViolation:
+                        case ReasonOfFailingSavingContact.DuplicatedSection:
                             reason = "There might be duplicated sections in this contact.";
                             break;
-                        case ReasonOfFailingSavingContact.UnfavorableStringField:
+                        case ReasonOfFailingSavingContact.SavingFieldFails:
                             reason = "Fail to save field.";
                             break;
                         case ReasonOfFailingSavingContact.ContactNameEmpty:
                             reason = "Contact name empty.";
                             break;
-                        case ReasonOfFailingSavingContact.NoDbConnection:
+                        case ReasonOfFailingSavingContact.DatabaseError:
                             reason = "Database may be down.";
                             break;
-                        case ReasonOfFailingSavingContact.Other:
+                        case ReasonOfFailingSavingContact.Unknown:
                             reason = "Unknow reason.";
                             break;
                         default:

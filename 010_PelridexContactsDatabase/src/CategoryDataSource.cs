@@ -4,7 +4,6 @@ using System.Linq;
 using Pelridex.Common.Database;
 using FirebirdSql.Data.FirebirdClient;
 using Pelridex.Contacts.Configuration;
-using Pelridex.Contacts.Configuration.NavigationData;
 using Pelridex.Contacts;
 
 namespace Pelridex.Contacts.Database

@@ -8,7 +8,6 @@ using Pelridex.Common.Database;
 using Pelridex.Contacts;
 using System.Diagnostics;
 using Pelridex.Contacts.Database;
-using Pelridex.Contacts.Configuration.NavigationData;
 
 namespace Pelridex.Contacts.Database
 {

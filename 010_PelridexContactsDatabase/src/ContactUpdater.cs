@@ -65,13 +65,13 @@ namespace Pelridex.Contacts.Database
                 // section name; a code not matched in either test falls through to DatabaseAccess.
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicateSectionName);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicatedSection);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 } else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
@@ -103,14 +103,14 @@ namespace Pelridex.Contacts.Database
             {
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicateSectionName);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicatedSection);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
 
         }
@@ -167,17 +167,17 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                // A constraint violation on a field is reported as a duplicate field name.
+                // A constraint violation on a field is reported as a field that fails to save.
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicateFieldName);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SavingFieldFails);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
@@ -200,14 +200,14 @@ namespace Pelridex.Contacts.Database
             {
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicateFieldName);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SavingFieldFails);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
@@ -239,7 +239,7 @@ namespace Pelridex.Contacts.Database
         protected override bool UpdatePersonMain(Person person)
         {
             if (string.IsNullOrEmpty(person.FullName))
-                throw new SavingContactException("Person to be updated has empty name.", ReasonOfFailingSavingContact.EmptyName);
+                throw new SavingContactException("Person to be updated has empty name.", ReasonOfFailingSavingContact.ContactNameEmpty);
 
             // The stored initial is the first character of the full name in upper case, for
             // example "smith, anna" gives "S". The empty-name check above is what keeps the [0]
@@ -266,25 +266,25 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                // For people and companies, any constraint violation maps to the general
-                // ViolationOfConstaint reason instead of a duplicate-name reason.
+                // For people and companies, any constraint violation is reported as
+                // ContactExists.
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ViolationOfConstaint);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
         protected override bool UpdateCompanyMain(Company company)
         {
             if (string.IsNullOrEmpty(company.FullName))
-                throw new SavingContactException("Company to be updated has empty name.", ReasonOfFailingSavingContact.EmptyName);
+                throw new SavingContactException("Company to be updated has empty name.", ReasonOfFailingSavingContact.ContactNameEmpty);
 
             string initial = company.FullName[0].ToString().ToUpper();
 
@@ -302,21 +302,21 @@ namespace Pelridex.Contacts.Database
             {
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ViolationOfConstaint);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
         protected override long AddPersonMain(Person person)
         {
             if (string.IsNullOrEmpty(person.FullName))
-                throw new SavingContactException("Person to be updated has empty name.", ReasonOfFailingSavingContact.EmptyName);
+                throw new SavingContactException("Person to be updated has empty name.", ReasonOfFailingSavingContact.ContactNameEmpty);
 
             string initial = person.FullName[0].ToString().ToUpper();
 
@@ -343,21 +343,21 @@ namespace Pelridex.Contacts.Database
             {
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ViolationOfConstaint);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 
         protected override long AddCompanyMain(Company company)
         {
             if (string.IsNullOrEmpty(company.FullName))
-                throw new SavingContactException("Company to be updated has empty name.", ReasonOfFailingSavingContact.EmptyName);
+                throw new SavingContactException("Company to be updated has empty name.", ReasonOfFailingSavingContact.ContactNameEmpty);
 
             string initial = company.FullName[0].ToString().ToUpper();
 
@@ -376,14 +376,14 @@ namespace Pelridex.Contacts.Database
             {
                 if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ViolationOfConstaint);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
                 else if (fbex.Message.IndexOf("335544721") >= 0)
                 {
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SqlFailure);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
                 else
-                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseAccess);
+                    throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 

@@ -66,7 +66,7 @@ namespace Pelridex.Contacts.Database
                 // IsCompany is read as a 16-bit value and only 1 counts as a company; any other
                 // value builds a Person.
                 var isCompany = reader.GetInt16("IsCompany") == 1;
-                var contact = isCompany ? new Company(id, reader.GetString("FullName"), reader.GetString("Notes")) : (new Person(id, reader.GetString("FullName"), reader.GetString("Surname"), reader.GetString("GivenName"), reader.GetString("MidName"), reader.GetString("Title"), reader.GetString("Notes")))
+                var contact = isCompany ? (Contact)new Company(id, reader.GetString("FullName"), reader.GetString("Notes")) : (new Person(id, reader.GetString("FullName"), reader.GetString("Surname"), reader.GetString("GivenName"), reader.GetString("MidName"), reader.GetString("Title"), reader.GetString("Notes")))
                 ;
 
                 ReadSectionsIntoContact(contact);
@@ -176,10 +176,10 @@ namespace Pelridex.Contacts.Database
             {
                 dbAccess.RollbackTrans();
                 WriteTrace(e);
-                // A Firebird error whose text carries this code is reported as a concurrency
-                // clash; every other Firebird error becomes Unknown.
+                // A Firebird error whose text carries this code is reported as a database
+                // error; every other Firebird error becomes Unknown.
                 if (e.Message.IndexOf("335544721") >= 0)
-                    throw new SavingContactException(e, ReasonOfFailingSavingContact.DatabaseConcurrencyClash);
+                    throw new SavingContactException(e, ReasonOfFailingSavingContact.DatabaseError);
                 else
                     throw new SavingContactException(e, ReasonOfFailingSavingContact.Unknown);
             }
@@ -187,7 +187,7 @@ namespace Pelridex.Contacts.Database
             {
                 dbAccess.RollbackTrans();
                 WriteTrace(e);
-                throw new SavingContactException(e, ReasonOfFailingSavingContact.DatabaseServerWoring);
+                throw new SavingContactException(e, ReasonOfFailingSavingContact.DatabaseError);
             }
         }
 

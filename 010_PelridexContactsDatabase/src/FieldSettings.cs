@@ -112,7 +112,7 @@ namespace Pelridex.Contacts.Database
         }
 
         /// <summary>
-        /// Throws if SchemaOfFields has not been loaded yet; unknown names give FieldType.Unknown.
+        /// Throws if SchemaOfFields has not been loaded yet; unknown names give FieldType.NoneAsLast.
         /// </summary>
         public FieldType GetFieldType(string fieldName)
         {
@@ -120,7 +120,7 @@ namespace Pelridex.Contacts.Database
             if (SchemaOfFields.TryGetValue(fieldName, out schema))
                 return schema.FieldType;
             else
-                return FieldType.Unknown;
+                return FieldType.NoneAsLast;
         }
 
         public StringCollection DropDownSource
@@ -137,7 +137,7 @@ namespace Pelridex.Contacts.Database
             if (SchemaOfFields.TryGetValue(fieldName, out schema))
                 return schema.FieldAction;
             else
-                return FieldActionType.Indeterminate;
+                return FieldActionType.NoneAsLast;
         }
 
         public Dictionary<string, FieldProperties> SchemaOfFields
@@ -194,7 +194,7 @@ namespace Pelridex.Contacts.Database
             if (SchemaOfFields.TryGetValue(fieldName, out schema))
                 return schema;
             else
-                return new FieldProperties(FieldType.Unknown, FieldActionType.Indeterminate, false, false);
+                return new FieldProperties(FieldType.NoneAsLast, FieldActionType.NoneAsLast, false, false);
         }
 
         private class Nested
