@@ -57,11 +57,12 @@ namespace Contacts.Tests
         /// </summary>
         public static void Use(string connectionString)
         {
-            ContactsData.Instance.Init(connectionString, 1);
-            SettingsData.Instance.Init(connectionString, 1);
-            NavigationData.Instance.Init(connectionString, 1);
-            ContactsSearchData.Instance.Init(connectionString, 1);
-            CategoryDataSource.Instance.Init(connectionString, 1);
+            foreach (OcDatabaseBase data in new OcDatabaseBase[] { ContactsData.Instance, SettingsData.Instance, NavigationData.Instance, ContactsSearchData.Instance, CategoryDataSource.Instance })
+            {
+                // An open connection keeps its old connection string.
+                data.CloseConnection();
+                data.Init(connectionString, 1);
+            }
             if (!settingsLoaded)
             {
                 OCServerSettings.Instance.Init(SettingsData.Instance);

@@ -60,14 +60,14 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                // Firebird error text carries its numeric GDS code, so the code is matched as a
-                // substring of the message. A constraint violation here is reported as a duplicate
-                // section name; a code not matched in either test falls through to DatabaseAccess.
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
+                // The numeric GDS code of the Firebird error is matched. A constraint violation here
+                // is reported as a duplicate section name; a code not matched in either test falls
+                // through to DatabaseError.
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of cconstraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicatedSection);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 } else
@@ -101,11 +101,11 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of cconstraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DuplicatedSection);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -168,11 +168,11 @@ namespace Pelridex.Contacts.Database
             catch (FbException fbex)
             {
                 // A constraint violation on a field is reported as a field that fails to save.
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of cconstraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SavingFieldFails);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -198,11 +198,11 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of cconstraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of cconstraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.SavingFieldFails);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -268,11 +268,11 @@ namespace Pelridex.Contacts.Database
             {
                 // For people and companies, any constraint violation is reported as
                 // ContactExists.
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of constraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -300,11 +300,11 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of constraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -341,11 +341,11 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of constraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }
@@ -374,11 +374,11 @@ namespace Pelridex.Contacts.Database
             }
             catch (FbException fbex)
             {
-                if (fbex.Message.IndexOf("335544665") >= 0)  //Aborting, Violation of constraint
+                if (fbex.ErrorCode == 335544665)  //Aborting, Violation of constraint
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.ContactExists);
                 }
-                else if (fbex.Message.IndexOf("335544721") >= 0)
+                else if (fbex.ErrorCode == 335544721)
                 {
                     throw new SavingContactException(fbex, ReasonOfFailingSavingContact.DatabaseError);
                 }

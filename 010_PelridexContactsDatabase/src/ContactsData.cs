@@ -176,9 +176,9 @@ namespace Pelridex.Contacts.Database
             {
                 dbAccess.RollbackTrans();
                 WriteTrace(e);
-                // A Firebird error whose text carries this code is reported as a database
-                // error; every other Firebird error becomes Unknown.
-                if (e.Message.IndexOf("335544721") >= 0)
+                // A Firebird error with this code is reported as a database error; every other
+                // Firebird error becomes Unknown.
+                if (e.ErrorCode == 335544721)
                     throw new SavingContactException(e, ReasonOfFailingSavingContact.DatabaseError);
                 else
                     throw new SavingContactException(e, ReasonOfFailingSavingContact.Unknown);
