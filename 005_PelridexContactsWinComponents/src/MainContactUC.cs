@@ -545,7 +545,7 @@ namespace Pelridex.Contacts.WinComponents
 				for (int i = 0; i < s.Fields.Count; i++)
 				{
 					var f = s.Fields[i];
-					if (this.fieldSettings.GetFieldActionType(f.Name) == FieldActionType.ShowPhoto)
+					if (this.fieldSettings.GetFieldActionType(f.Name) == FieldActionType.Image)
 						if (!String.IsNullOrEmpty(f.Value))
 							sc.Add(f.Value);
 				}
@@ -685,31 +685,31 @@ namespace Pelridex.Contacts.WinComponents
 
 				switch (ex.Reason)
 				{
-					case ReasonOfFailingSavingContact.DuplicatedName:
+					case ReasonOfFailingSavingContact.ContactExists:
 						MessageDialog.Show(MessageType.Warning,
 							"A contact with identical name may already exist.", this.ParentForm, MessageBoxButtons.OK);
 						break;
-					case ReasonOfFailingSavingContact.SectionsDuplicated:
+					case ReasonOfFailingSavingContact.DuplicatedSection:
 						MessageDialog.Show(MessageType.Warning,
 							"There might be duplicated sections in this contact.", this.ParentForm, MessageBoxButtons.OK);
 						break;
 
-					case ReasonOfFailingSavingContact.InConsistentField:
+					case ReasonOfFailingSavingContact.SavingFieldFails:
 						MessageDialog.Show(MessageType.Warning,
 							"Fail to save field.", this.ParentForm, MessageBoxButtons.OK);
 						break;
 
-					case ReasonOfFailingSavingContact.Serialization:
+					case ReasonOfFailingSavingContact.ContactNameEmpty:
 						MessageDialog.Show(MessageType.Warning,
 							ex.Message, this.ParentForm, MessageBoxButtons.OK);
 						break;
 
-					case ReasonOfFailingSavingContact.ServerDown:
+					case ReasonOfFailingSavingContact.DatabaseError:
 						MessageDialog.Show(MessageType.Warning,
 							"Database may be down.", this.ParentForm, MessageBoxButtons.OK);
 						break;
 
-					case ReasonOfFailingSavingContact.Undefined:
+					case ReasonOfFailingSavingContact.Unknown:
 						MessageDialog.Show(MessageType.Warning,
 							"Unknow reason.", this.ParentForm, MessageBoxButtons.OK);
 						break;
