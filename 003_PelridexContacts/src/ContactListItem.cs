@@ -13,7 +13,7 @@ namespace Pelridex.Contacts
 
         public long Id { get; private set; }
 
-        public string Name { get; private set; }
+        public string Name { get; internal set; }
 
         public override string ToString()
         {

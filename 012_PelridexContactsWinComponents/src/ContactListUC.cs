@@ -193,6 +193,46 @@ namespace Pelridex.Contacts.WinComponents
 			listBox1.EndUpdate();
 		}
 
+		/// <summary>
+		/// The selected item (the first one when several are selected); null when none is.
+		/// </summary>
+		public T CurrentItem
+		{
+			get
+			{
+				return listBox1.SelectedItem as T;
+			}
+		}
+
+		/// <summary>
+		/// Null when the list is empty.
+		/// </summary>
+		public T FirstItem
+		{
+			get
+			{
+				return listBox1.Items.Count > 0 ? listBox1.Items[0] as T : null;
+			}
+		}
+
+		public T GetItem(int index)
+		{
+			return listBox1.Items[index] as T;
+		}
+
+		/// <summary>
+		/// Renames the items of the contact in place and redraws the list.
+		/// </summary>
+		public void UpdateContactListItem(long id, string name)
+		{
+			foreach (T item in listBox1.Items)
+			{
+				if (item.Id == id)
+					item.Name = name;
+			}
+			listBox1.Refresh();
+		}
+
 		public T GetItem(T item)
 		{
 			int i = listBox1.Items.IndexOf(item);
@@ -272,27 +312,5 @@ namespace Pelridex.Contacts.WinComponents
 			}
 			listBox1.EndUpdate();
 		}
-	}
-
-	public class ContactListItemEventArgs : EventArgs
-	{
-		public ContactListItemEventArgs(ContactListItem item)
-		{
-			Item = item;
-		}
-		public ContactListItem Item { get; private set; }
-
-	}
-
-	public class DeleteContactListItemEventArgs : EventArgs
-	{
-		public DeleteContactListItemEventArgs(ContactListItem item)
-		{
-			Item = item; 
-			Done = false; 
-		}
-
-		public ContactListItem Item { get; private set; }
-		public bool Done { get; set; }
 	}
 }

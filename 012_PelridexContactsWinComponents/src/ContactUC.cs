@@ -188,13 +188,13 @@ namespace Pelridex.Contacts.WinComponents
         }
 
         /// <summary>
-        /// Cases are tab positions, not pages: 1 Companies, 2 Contacts, 3 Associated as added in
-        /// InitializeComponent. After HideContactsTab, position 2 is the Associated page. Default
-        /// also takes -1, when no tab is selected.
+        /// Cases are the pages' TabIndex from InitializeComponent: 1 Companies, 2 Contacts, 3
+        /// Associated. It stays with the page when HideContactsTab removes one. Default also takes
+        /// -1, when no tab is selected.
         /// </summary>
         void tabControl1_TabIndexChanged(object sender, EventArgs e)
         {
-            switch (this.tabControl1.SelectedIndex)
+            switch (this.tabControl1.SelectedTab == null ? -1 : this.tabControl1.SelectedTab.TabIndex)
             {
                 case 1:
                     if (CompaniesTabActivated != null)
@@ -240,7 +240,7 @@ namespace Pelridex.Contacts.WinComponents
             var fn = aFieldUc.FieldName;
             string fv = aFieldUc.FieldValue;
             var aFieldSettings = this.fieldSettings.GetFieldProperties(fn);
-            if (aFieldSettings.FieldAction == FieldActionType.Address)
+            if (aFieldSettings.FieldAction == FieldActionType.Map)
             {
                 var addressEventArgs = this.sectionsUc.ActiveSectionUc.GetAddress();
                 if (addressEventArgs != null)

@@ -60,6 +60,24 @@ namespace Pelridex.Contacts.WinComponents
         {
         }
 
+        /// <summary>
+        /// Adds a caption and, 72 pixels to its right, a text box of the given width.
+        /// </summary>
+        protected TextBox AddTextBox(string caption, int left, int top, int width)
+        {
+            Label label = new Label();
+            label.AutoSize = true;
+            label.Location = new System.Drawing.Point(left, top + 3);
+            label.Text = caption;
+            TextBox textBox = new TextBox();
+            textBox.Location = new System.Drawing.Point(left + 72, top);
+            textBox.Width = width;
+            textBox.TabIndex = this.Controls.Count;
+            this.Controls.Add(label);
+            this.Controls.Add(textBox);
+            return textBox;
+        }
+
 
     }
 }

@@ -117,7 +117,7 @@ namespace Pelridex.Contacts.WinComponents
                 FieldProperties fieldProperties = fieldSettings.GetFieldProperties(fieldUc.FieldName);
                 // Only fields whose action is MapLocation feed the map. If two fields share a
                 // type, the later one in display order wins.
-                if (fieldProperties.FieldAction != FieldActionType.MapLocation) continue;
+                if (fieldProperties.FieldAction != FieldActionType.Map) continue;
                 switch (fieldProperties.FieldType)
                 {
                     case FieldType.Address:
@@ -126,16 +126,16 @@ namespace Pelridex.Contacts.WinComponents
                     case FieldType.City:
                         args.City = fieldUc.FieldValue;
                         break;
-                    case FieldType.ExtendedAddress:
+                    case FieldType.Extadr:
                         args.ExtAdr = fieldUc.FieldValue;
                         break;
                     case FieldType.Geo:
                         args.Geo = fieldUc.FieldValue;
                         break;
-                    case FieldType.Country:
+                    case FieldType.Nation:
                         args.Country = fieldUc.FieldValue;
                         break;
-                    case FieldType.State:
+                    case FieldType.Region:
                         args.State = fieldUc.FieldValue;
                         break;
                     case FieldType.Street:
