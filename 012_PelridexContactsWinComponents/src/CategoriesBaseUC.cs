@@ -40,7 +40,10 @@ namespace Pelridex.Contacts.WinComponents
 			theTree.SelectedNode = root;
 		}
 
-		static void AddChildNodes(TreeNode node, IList<CategoryData> categories)
+		/// <summary>
+		/// Adds the categories whose ParentId is the node's Name below it, recursively.
+		/// </summary>
+		internal static void AddChildNodes(TreeNode node, IList<CategoryData> categories)
 		{
 			long parentId = Convert.ToInt64(node.Name);
 			foreach (CategoryData category in categories.Where(c => c.ParentId == parentId).OrderBy(c => c.OrderNo))

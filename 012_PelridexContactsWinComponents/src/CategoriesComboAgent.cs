@@ -12,7 +12,6 @@ namespace Pelridex.Contacts.WinComponents
 	/// </summary>
 	public class CategoriesComboAgent : TreeViewComboAgent, IDisposable
 	{
-		const string withSubcategoriesText = " with subcategories";
 		ComboBox comboBox;
 		bool withSubcategories;
 		bool refreshing;
@@ -43,7 +42,9 @@ namespace Pelridex.Contacts.WinComponents
 			root.Name = "0";
 			root.Text = "All Categories";
 			treeView.Nodes.Add(root);
-			AddChildNodes(root, categories);
+			CategoriesBaseUC.AddChildNodes(root, categories);
+			if (withSubcategories)
+				AddSubcategoriesEntries(root.Nodes);
 
 			refreshing = true;
 			try
@@ -57,27 +58,21 @@ namespace Pelridex.Contacts.WinComponents
 		}
 
 		/// <summary>
-		/// A category with subcategories is followed by its "with subcategories" entry, which holds
-		/// the subcategories.
+		/// Puts a "with subcategories" entry before each category that has subcategories; its Tag
+		/// is the category's node.
 		/// </summary>
-		void AddChildNodes(TreeNode node, IList<CategoryData> categories)
+		void AddSubcategoriesEntries(TreeNodeCollection nodes)
 		{
-			long parentId = Convert.ToInt64(node.Name);
-			foreach (CategoryData category in categories.Where(c => c.ParentId == parentId).OrderBy(c => c.OrderNo))
+			foreach (TreeNode node in nodes.Cast<TreeNode>().ToList())
 			{
-				CategoryTreeNode child = new CategoryTreeNode();
-				child.Name = category.Id.ToString();
-				child.Text = category.Name;
-				node.Nodes.Add(child);
-				if (withSubcategories && categories.Any(c => c.ParentId == category.Id))
-				{
-					child = new CategoryTreeNode();
-					child.Name = category.Id.ToString();
-					child.Text = category.Name + withSubcategoriesText;
-					child.Tag = withSubcategoriesText;
-					node.Nodes.Add(child);
-				}
-				AddChildNodes(child, categories);
+				if (node.Nodes.Count == 0)
+					continue;
+				AddSubcategoriesEntries(node.Nodes);
+				CategoryTreeNode entry = new CategoryTreeNode();
+				entry.Name = node.Name;
+				entry.Text = node.Text + " with subcategories";
+				entry.Tag = node;
+				nodes.Insert(node.Index, entry);
 			}
 		}
 
@@ -94,7 +89,7 @@ namespace Pelridex.Contacts.WinComponents
 			else if (node.Tag != null)
 			{
 				List<long> ids = new List<long>();
-				AddIds(node, ids);
+				AddIds((TreeNode)node.Tag, ids);
 				EventsHelper.Fire(IdsSelected, this, new IdsSelectedEventArgs(ids.Distinct().ToList()));
 			}
 			else

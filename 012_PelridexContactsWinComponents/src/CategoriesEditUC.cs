@@ -397,8 +397,9 @@ namespace Pelridex.Contacts.WinComponents
         {
             System.Diagnostics.Debug.Assert(node != null);
             // Commits any label edit in progress, so a pending rename is saved before the tree
-            // shape changes.
-            node.EndEdit(true);
+            // shape changes. Mono's EndEdit throws when no edit is in progress, hence the check.
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             theTree.BeginUpdate();
             TreeNode newNode = node.Nodes.Add(RandomName());
@@ -425,7 +426,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void AddSubcategoryFirst(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             theTree.BeginUpdate();
             TreeNode newNode = node.Nodes.Insert(0, RandomName());
@@ -452,7 +454,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void InsertBefore(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             if (node.Parent != null)
             {
@@ -466,7 +469,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void InsertAfter(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             if (node.Parent != null)
             {
@@ -484,7 +488,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void MoveUp(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             if (node.PrevNode != null)
             {
@@ -513,7 +518,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void MoveDown(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             if (node.NextNode != null)
             {
@@ -538,7 +544,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void MoveOneLevelUp(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             // Needs a grandparent. Top-level categories can't leave the root.
             if (node.Parent != null && node.Parent.Parent != null)
@@ -569,7 +576,8 @@ namespace Pelridex.Contacts.WinComponents
         protected void MoveOneLevelDown(TreeNode node)
         {
             System.Diagnostics.Debug.Assert(node != null);
-            node.EndEdit(true);
+            if (node.IsEditing)
+                node.EndEdit(true);
 
             if (node.Parent != null && node.NextNode != null)
 

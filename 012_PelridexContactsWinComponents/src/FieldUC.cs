@@ -124,8 +124,15 @@ namespace Pelridex.Contacts.WinComponents
 		{
 			if (sender == valueTextBox)
 				valueTextBox.BackColor = fieldSettings.FieldHighlightedColor;
-			if (FieldSelected != null)
-				FieldSelected(this, e);
+			// Listeners read the containers' ActiveControl, which Mono sets only after Enter, so the
+			// event waits until the focus has settled.
+			BeginInvoke(new MethodInvoker(this.RaiseFieldSelected));
+		}
+
+		void RaiseFieldSelected()
+		{
+			if (ContainsFocus && FieldSelected != null)
+				FieldSelected(this, EventArgs.Empty);
 		}
 
 		void nameComboBox_Leave(object sender, EventArgs e)
