@@ -265,20 +265,24 @@ namespace Contacts.Tests
         [Fact]
         public void ChangeLogAfterAnAnchorIsAppliedToASecondDatabase()
         {
-            var anchor = DateTime.Now.AddSeconds(-2);
-            var person = SavePerson(Unique("Kim Page"), "kim@example.com");
-            var builder = new ChangeLogXmlBuilder();
-            builder.Init(connectionString, 1);
-            XElement log = builder.GenerateXml(anchor);
-            Assert.Contains(log.Descendants("C"), c => (string)c.Attribute("ID") == person.Id.ToString());
-
-            TestDatabase.Use(TestDatabase.Create("changelog"));
+            string source = TestDatabase.Create("changes");
+            TestDatabase.Use(source);
             try
             {
+                SavePerson("Old Entry");
+                var anchor = DateTime.Now.AddSeconds(1);
+                System.Threading.Thread.Sleep(2500);
+                var person = SavePerson("Kim Page", "kim@example.com");
+                var builder = new ChangeLogXmlBuilder();
+                builder.Init(source, 1);
+                XElement log = builder.GenerateXml(anchor);
+                Assert.Equal(new[] { person.Id.ToString() }, log.Descendants("C").Select(c => (string)c.Attribute("ID")));
+
+                TestDatabase.Use(TestDatabase.Create("changelog"));
                 var apply = new ChangeLogXmlToDb(storage);
                 apply.Proceed(log);
 
-                Assert.Contains(person.FullName, apply.NamesOfAddedContacts);
+                Assert.Equal(new[] { "Kim Page" }, apply.NamesOfAddedContacts);
                 var copy = storage.GetContact(apply.IdMap.Single(p => p.Key == person.Id).Value);
                 Assert.Equal("kim@example.com", copy.Sections.Single().Fields.Single().Value);
             }
