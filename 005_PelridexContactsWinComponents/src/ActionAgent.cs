@@ -249,11 +249,11 @@ namespace Pelridex.Contacts.WinComponents
                     // The extra conversion items depend on the kind of address last passed in. A
                     // one-line address offers conversion to an angular form; a multi-line address
                     // offers copying and flattening.
-                    if (MapServices.AddressType == AddressType.OneLine)
+                    if (MapServices.AddressType == AddressType.IsSingleLine)
                     {
                         Button.DropDownItems.Add("Convert to Angular", null, HandleConvertToAngular);
                     }
-                    else if (MapServices.AddressType == AddressType.Multiline)
+                    else if (MapServices.AddressType == AddressType.IsMultiLine)
                     {
                         Button.DropDownItems.Add("Copy Multi-line Address to Clipboard", null, HandleCopyMultilineAddressToClipboard);
                         Button.DropDownItems.Add("Convert Multi-line Address to Single Line", null, HandleConverMultilineAddressToSingleLine);
@@ -686,7 +686,7 @@ namespace Pelridex.Contacts.WinComponents
             GetEmailAddressesAndDoSomething((args) =>
             {
                 EmailClientFacade emailer = new EmailClientFacade(GetEmailClientType());
-                emailer.SendMail(args);
+                emailer.SendMail(args, null, null, null, null, null);
             });
         }
 
@@ -742,7 +742,7 @@ namespace Pelridex.Contacts.WinComponents
                     ect = EmailClientType.Outlook;
                     break;
                 case EmailerType.ShellMail:
-                    ect = EmailClientType.ShellMail;
+                    ect = EmailClientType.Shell;
                     break;
                 case EmailerType.EmailLauncher:
                     break;

@@ -68,18 +68,18 @@ namespace Pelridex.Contacts.WinComponents
 
         private void btnOutlook_Click(object sender, EventArgs e)
         {
-            NewMail(Pelridex.Common.Telecom.EmailClientType.MSOutlook);
+            NewMail(Pelridex.Common.Telecom.EmailClientType.Outlook);
         }
 
         private void btnDefault_Click(object sender, EventArgs e)
         {
             // The "Default Emailer" button uses the MAPI client type.
-            NewMail(Pelridex.Common.Telecom.EmailClientType.MAPI);
+            NewMail(Pelridex.Common.Telecom.EmailClientType.Default);
         }
 
         private void btnShellMail_Click(object sender, EventArgs e)
         {
-            NewMail(Pelridex.Common.Telecom.EmailClientType.ShellNewMail);
+            NewMail(Pelridex.Common.Telecom.EmailClientType.Shell);
         }
 
         private void btnThunderbird_Click(object sender, EventArgs e)

@@ -163,7 +163,7 @@ namespace Pelridex.Common.Telecom {
                         }
                         param = "mailto:" + param;
 
-                        System.Diagnostics.Process.Start(param);
+                        Pelridex.Common.Services.WebAccess.Open(new ProcessStartInfo(param));
                     }
                     break;
             }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace Pelridex.Common.Telecom {
@@ -18,6 +19,13 @@ namespace Pelridex.Common.Telecom {
          string lpszCalledParty, //the called name
          string lpszComment //the subaddress and any other information
         );
+
+        /// <summary>
+        /// Simple MAPI: hand a message to the default mail client.
+        /// </summary>
+        /// <returns>SUCCESS_SUCCESS (0) or a MAPI error code</returns>
+        [DllImport("MAPI32.DLL", CharSet = CharSet.Ansi)]
+        public static extern int MAPISendMail(IntPtr lhSession, IntPtr ulUIParam, MapiMessage lpMessage, int flFlags, int ulReserved);
 
     }
 }
