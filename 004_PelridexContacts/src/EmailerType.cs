@@ -20,6 +20,10 @@ namespace Pelridex.Contacts
 		/// <summary>
 		/// Use ShellExecute on "mailto:"
 		/// </summary>
-		Shell
+		Shell,
+		/// <summary>
+		/// Outlook Express; last, because WindowsOptions stores the value as an int.
+		/// </summary>
+		OutlookExpress
 	}
 }

@@ -85,7 +85,8 @@ namespace Pelridex.Contacts.WinComponents
 
                         switch (settings.WindowsOptions.EmailerType)
                         {
-                            case EmailerType.Outlook:
+                            case EmailerType.Default:
+                            case EmailerType.MSOutlook:
                             case EmailerType.OutlookExpress:
                                 // Outlook-style To/CC/BCC items are offered only when Outlook
                                 // Express is configured, or when Outlook is configured and is also
@@ -93,7 +94,7 @@ namespace Pelridex.Contacts.WinComponents
                                 // to a single email action, with an icon matching the system
                                 // default client.
                                 if (settings.WindowsOptions.EmailerType == EmailerType.OutlookExpress ||
-                                    (settings.WindowsOptions.EmailerType == EmailerType.Outlook && IsOutlookDefault()))
+                                    (settings.WindowsOptions.EmailerType == EmailerType.MSOutlook && IsOutlookDefault()))
                                 {
                                     if (IconButton)
                                     {
@@ -162,7 +163,7 @@ namespace Pelridex.Contacts.WinComponents
                                     });
                                 }
                                 break;
-                            case EmailerType.ShellMail:
+                            case EmailerType.Shell:
                                 AddSingleAction("Email", actionData, Resources.ShellMail.ToBitmap());
                                 break;
                             default:
@@ -170,17 +171,17 @@ namespace Pelridex.Contacts.WinComponents
                         }
                     }
                     break;
-                case FieldActionType.WWW:
+                case FieldActionType.Web:
                     {
                         AddSingleAction("Web", actionData, Resources.WWW.ToBitmap());
                     }
                     break;
-                case FieldActionType.FilePath:
+                case FieldActionType.File:
                     {
                         AddSingleAction("File", actionData, Resources.File.ToBitmap());
                     }
                     break;
-                case FieldActionType.Photo:
+                case FieldActionType.Image:
                     {
                         AddSingleAction("Photo", actionData, Resources.Picture.ToBitmap());
                     }
@@ -260,7 +261,7 @@ namespace Pelridex.Contacts.WinComponents
                     }
                     break;
                 }
-                case FieldActionType.None:
+                case FieldActionType.NoneAsLast:
                     {
                         if (IconButton)
                         {
@@ -295,10 +296,11 @@ namespace Pelridex.Contacts.WinComponents
 
             switch (settings.WindowsOptions.EmailerType)
             {
-                case EmailerType.Outlook:
+                case EmailerType.Default:
+                case EmailerType.MSOutlook:
                 case EmailerType.OutlookExpress:
                     if (settings.WindowsOptions.EmailerType == EmailerType.OutlookExpress ||
-                        (settings.WindowsOptions.EmailerType == EmailerType.Outlook && IsOutlookDefault()))
+                        (settings.WindowsOptions.EmailerType == EmailerType.MSOutlook && IsOutlookDefault()))
                     {
                         if (IconButton)
                         {
@@ -368,7 +370,7 @@ namespace Pelridex.Contacts.WinComponents
                         });
                     }
                     break;
-                case EmailerType.ShellMail:
+                case EmailerType.Shell:
                     {
                         AddFirstButtonMenuItem("Email", HandleEmailClick);
                     }
@@ -558,15 +560,16 @@ namespace Pelridex.Contacts.WinComponents
 
                 switch (currentActionType)
                 {
-                    // Only the Outlook and ShellMail settings act on a click here. Other emailer
-                    // types rely on their dropdown items.
+                    // Only the Default, Outlook and Shell settings act on a click here. Other
+                    // emailer types rely on their dropdown items.
                     case FieldActionType.Email:
                         switch (settings.WindowsOptions.EmailerType)
                         {
-                            case EmailerType.Outlook:
+                            case EmailerType.Default:
+                            case EmailerType.MSOutlook:
                                 CreateEmail(actionData);
                                 break;
-                            case EmailerType.ShellMail:
+                            case EmailerType.Shell:
                                 CreateEmail(actionData);
                                 break;
                             default:
@@ -574,10 +577,10 @@ namespace Pelridex.Contacts.WinComponents
 
                         }
                         break;
-                    case FieldActionType.WWW:
+                    case FieldActionType.Web:
                         WebAccess.OpenUrl(actionData);
                         break;
-                    case FieldActionType.FilePath:
+                    case FieldActionType.File:
                         {
                             FileOpen open = new FileOpen("");   //FileOpen need start process to work. 
                             // A value with no directory part is taken as relative to
@@ -594,7 +597,7 @@ namespace Pelridex.Contacts.WinComponents
                             }
                             break;
                         }
-                    case FieldActionType.Photo:
+                    case FieldActionType.Image:
                         {
                             FileOpen open = new FileOpen("");   //FileOpen need start process to work. 
                             if (Path.GetDirectoryName(actionData).Length > 0)
@@ -728,7 +731,7 @@ namespace Pelridex.Contacts.WinComponents
 
             switch (settings.WindowsOptions.EmailerType)
             {
-                case EmailerType.Outlook:
+                case EmailerType.MSOutlook:
                     if (IsOutlookDefault())
                     {
                         ect = EmailClientType.Outlook;
@@ -741,7 +744,7 @@ namespace Pelridex.Contacts.WinComponents
                 case EmailerType.OutlookExpress:
                     ect = EmailClientType.Outlook;
                     break;
-                case EmailerType.ShellMail:
+                case EmailerType.Shell:
                     ect = EmailClientType.Shell;
                     break;
                 case EmailerType.EmailLauncher:
