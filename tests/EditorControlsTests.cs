@@ -144,7 +144,7 @@ namespace Contacts.Tests
             Assert.Equal(new[] { "Family " + topId + " 0", "Work " + family.Name + " 0" }, Stored(family, work));
 
             tree.SelectedNode = top;
-            AnswerNextDialog(DialogResult.Yes);
+            Ui.AnswerNextDialog(DialogResult.Yes);
             ClickMenu(uc, "Delete Selected Category");
             Assert.Empty(Stored(top, family, work));
         }
@@ -160,7 +160,7 @@ namespace Contacts.Tests
             uc.BoldCategories(new List<long> { 3 });
             TreeView tree = uc.Controls.OfType<TreeView>().Single();
 
-            OnDialogShown(() =>
+            Ui.OnDialogShown(() =>
             {
                 tree.Nodes.Find("3", true)[0].Checked = true;
                 ((CheckBox)uc.Controls.Find("keepExistingCheckBox", true)[0]).Checked = false;
@@ -170,7 +170,7 @@ namespace Contacts.Tests
             Assert.Equal(new long[] { 1, 3 }, result.CategoryIds);
             Assert.False(result.KeepExistingCategories);
 
-            OnDialogShown(() => ((Button)uc.Controls.Find("btnCancel", true)[0]).PerformClick());
+            Ui.OnDialogShown(() => ((Button)uc.Controls.Find("btnCancel", true)[0]).PerformClick());
             Assert.Null(uc.GetCheckedCategories());
         }
 
@@ -296,28 +296,6 @@ namespace Contacts.Tests
             var ids = nodes.Select(n => Convert.ToInt64(n.Name)).ToList();
             return navigation.GetCategories(false).Where(c => ids.Contains(c.Id))
                 .OrderBy(c => ids.IndexOf(c.Id)).Select(c => c.Name + " " + c.ParentId + " " + c.OrderNo).ToArray();
-        }
-
-        /// <summary>
-        /// Runs the action once the next modal window waits for the user.
-        /// </summary>
-        static void OnDialogShown(Action action)
-        {
-            EventHandler idle = null;
-            idle = delegate
-            {
-                Application.Idle -= idle;
-                action();
-            };
-            Application.Idle += idle;
-        }
-
-        /// <summary>
-        /// Answers the next message box (a form of its own under Mono).
-        /// </summary>
-        static void AnswerNextDialog(DialogResult answer)
-        {
-            OnDialogShown(() => Application.OpenForms.Cast<Form>().Last().DialogResult = answer);
         }
     }
 }
