@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Drawing;
+using System.IO;
 
 namespace Pelridex.Contacts.Configuration
 {
@@ -346,9 +347,10 @@ namespace Pelridex.Contacts.Configuration
 				// Environment.CurrentDirectory. Setting null or "" brings back the fallback.
 				if (String.IsNullOrEmpty(defaultFilePath))
 				{
-					// This avoids a doubled backslash: "C:\" gives "C:\Files\", and "C:\App" gives
-					// "C:\App\Files\".
-					return (Environment.CurrentDirectory.EndsWith(@"\")) ? Environment.CurrentDirectory + @"Files\" : Environment.CurrentDirectory + @"\Files\";
+					// This avoids a doubled separator: "C:\" gives "C:\Files\", and "C:\App" gives
+					// "C:\App\Files\". Mono: the platform's separator, as xdg-open and libgdiplus
+					// get the path past MONO_IOMAP.
+					return Path.Combine(Environment.CurrentDirectory, "Files") + Path.DirectorySeparatorChar;
 				}
 				else
 					return defaultFilePath;
