@@ -44,8 +44,9 @@ namespace Pelridex.Contacts.WinComponents
 
             set
             {
-                // An unknown name falls back to the first font.
-                int i = regularFontCollection.IndexOf(value);
+                // An unknown name falls back to the first font. Mono: a face not installed (e.g.
+                // Times New Roman) is looked up as the family it is drawn in.
+                int i = regularFontCollection.IndexOf(new Font(value, box.Font.Size).Name);
                 if (i >= 0)
                     box.SelectedIndex = i;
                 else
