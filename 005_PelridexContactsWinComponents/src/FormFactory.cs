@@ -1133,6 +1133,7 @@ namespace Pelridex.Contacts.WinComponents
         {
             trayIcon = new TrayIcon(this);
             trayIcon.Exit += new EventHandler(trayIcon_Exit);
+            progressFm = new FmProgress(); // The Log window takes the trace output from the start.
         }
 
 
@@ -1344,6 +1345,9 @@ namespace Pelridex.Contacts.WinComponents
 
                     if (personRelationshipWin != null)
                         personRelationshipWin.Dispose();
+
+                    if (progressFm != null)
+                        progressFm.Dispose();
                 } // if (disposing)
 
                 disposed = true;
