@@ -18,6 +18,7 @@ namespace Pelridex.Contacts.WinComponents
 			panel.Dock = DockStyle.Fill;
 			panel.FlowDirection = FlowDirection.TopDown;
 			panel.AutoScroll = true;
+			panel.WrapContents = false;
 			Controls.Add(panel);
 			AddCommand(panel, "People", formFactory.ShowPersonWin);
 			AddCommand(panel, "Companies", formFactory.ShowCompanyWin);
