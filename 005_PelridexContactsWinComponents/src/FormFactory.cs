@@ -95,7 +95,9 @@ namespace Pelridex.Contacts.WinComponents
             // and its AgileWin stay alive, so the next Show call reuses them with their state. A
             // close for any other reason, such as ApplicationExitCall from the tray Exit or
             // WindowsShutDown, goes through and really closes the form.
-            if (e.CloseReason == CloseReason.UserClosing && !programShouldExit)
+            // Mono reports a modal dialog closed by its DialogResult as UserClosing; cancelling
+            // that close would leave the owner disabled, so a modal dialog is let close.
+            if (e.CloseReason == CloseReason.UserClosing && !programShouldExit && !(sender as Form).Modal)
             {
                 e.Cancel = true;
                 (sender as Form).Hide();

@@ -63,6 +63,9 @@ namespace Pelridex.Contacts.WinComponents
 		public MainContactUC()
 		{
 			InitializeComponent();
+			// Mono 6.8 gives a ToolStripTextBox zero width whatever its Size; a minimum width on
+			// the hosted box keeps the designer's 150.
+			searchTextBox.TextBox.MinimumSize = new System.Drawing.Size(150, 0);
 		}
 
 
@@ -394,6 +397,9 @@ namespace Pelridex.Contacts.WinComponents
 		private bool DeleteContact(long id)
 		{
 			bool result = this.contactsStorage.DeleteContact(id);
+			// The editor leaves a deleted contact, whose save would update a missing row.
+			if (result && id == this.currentContactId)
+				this.LoadWithNewContact();
 			return result;
 		}
 
@@ -999,7 +1005,7 @@ namespace Pelridex.Contacts.WinComponents
 			//Append predefined section as menuitems
 			for (int i = 0; i < sectionNames.Count; i++)
 			{
-				var item = this.sectionToolStripMenuItem.DropDown.Items.Add(sectionNames[i]) as ToolStripMenuItem;
+				var item = new ToolStripMenuItem(sectionNames[i]);
 				item.Tag = sectionTag;
 				item.Click += new EventHandler(PredefinedSectionClick);
 				if (i < 9)
@@ -1009,6 +1015,9 @@ namespace Pelridex.Contacts.WinComponents
 					// The tenth section onward has no shortcut key.
 					item.ShortcutKeys = Keys.Control | (Keys)(Keys.D1 + i);
 				}
+				// Added after its shortcut is set: Mono only registers the shortcut of an item
+				// that has one when it joins the menu.
+				this.sectionToolStripMenuItem.DropDown.Items.Add(item);
 
 			}
 
@@ -1039,6 +1048,7 @@ namespace Pelridex.Contacts.WinComponents
 				MessageBoxButtons.YesNo) == DialogResult.Yes)
 			{
 				this.DeleteContact(this.currentContactId);
+				this.ListAllContacts();
 			}
 		}
 

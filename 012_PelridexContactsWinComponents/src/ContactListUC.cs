@@ -25,9 +25,10 @@ namespace Pelridex.Contacts.WinComponents
 			// GenericDefault returns a new instance on each call, so changing its flags here does
 			// not affect other users.
 			defaultStringFormat = StringFormat.GenericDefault;
-			// NoWrap with LineLimit keeps each contact on one line within the fixed item height
-			// instead of spilling into the next row.
-			defaultStringFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit;
+			// NoWrap keeps each contact on one line, clipped to the fixed item height. LineLimit is
+			// left out: Mono lays a line of the default font out taller than the item and then
+			// draws nothing.
+			defaultStringFormat.FormatFlags = StringFormatFlags.NoWrap;
 		}
 
 

@@ -260,7 +260,9 @@ namespace Pelridex.Contacts.WinComponents
                 // leaves its current visibility unchanged.
                 if (!String.IsNullOrEmpty(model.Memo))
                 {
-                    memoPanel.Show();
+                    // ShowMemo grows the height too, which a section without fields needs, as
+                    // no field size change recomputes it.
+                    ShowMemo();
                     memoTextBox.Text = model.Memo;
                 }
                 
