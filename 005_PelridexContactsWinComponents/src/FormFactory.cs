@@ -839,10 +839,9 @@ namespace Pelridex.Contacts.WinComponents
                         if (firstVisibleForm != null)
                             firstVisibleForm.Cursor = Cursors.WaitCursor;
                         
-                        // Error messages and the imported list are read as soon as this call
-                        // returns. The importer's events may be raised on another thread, which is
-                        // why each handler below checks InvokeRequired before touching a form.
-                        importer.ImportFromXmlAsync(filePath);
+                        // The import runs to its end here, so the error messages and the imported
+                        // list read below are complete. The handlers still check InvokeRequired.
+                        importer.ImportFromXml(filePath);
 
                         if (firstVisibleForm != null)
                             firstVisibleForm.Cursor = Cursors.Default;
