@@ -12,6 +12,12 @@ namespace Pelridex.Contacts.WinComponents
 
 		public static void ShowMessage(MessageType type, string text, Control owner)
 		{
+			// FormFactory passes null when no window is visible (tray menu); then a message box tells it.
+			if (owner == null)
+			{
+				MessageDialog.Show(type, text, null, MessageBoxButtons.OK);
+				return;
+			}
 			toolTip.IsBalloon = true;
 			toolTip.ToolTipTitle = type.ToString();
 			switch (MessageDialog.GetIcon(type))
