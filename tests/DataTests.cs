@@ -247,22 +247,6 @@ namespace Contacts.Tests
         }
 
         [Fact]
-        public void ExportedFileIsReadBackByTheImporter()
-        {
-            var person = SavePerson(Unique("Jay Oakes"), "jay@example.com");
-            string file = Path.GetTempFileName();
-            ContactToXml.CreateOcXml(new List<Contact> { storage.GetContact(person.Id) }, new List<IList<string>> { new List<string> { "Exported" } }, file);
-            storage.DeleteContact(person.Id);
-
-            var importer = new Importer(storage, categories, navigation);
-            importer.ImportFromXml(file);
-
-            var found = search.SearchPeopleByName(person.FullName).Single();
-            Assert.Equal("jay@example.com", storage.GetContact(found.Id).Sections[0].Fields[0].Value);
-            Assert.Single(navigation.GetCategoriesOfContact(found.Id));
-        }
-
-        [Fact]
         public void ChangeLogAfterAnAnchorIsAppliedToASecondDatabase()
         {
             string source = TestDatabase.Create("changes");

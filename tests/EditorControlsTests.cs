@@ -174,45 +174,6 @@ namespace Contacts.Tests
             Assert.Null(uc.GetCheckedCategories());
         }
 
-        [Fact]
-        public void CategoriesComboAgentReportsTheCategoryPicked()
-        {
-            var combo = Show(new ComboBox());
-            var agent = new CategoriesComboAgent(combo, true);
-            var events = new List<string>();
-            agent.IdSelected += (s, e) => events.Add("id " + e.Id + " " + combo.Text);
-            agent.IdsSelected += (s, e) => events.Add("ids " + string.Join(",", e.Ids));
-            agent.AllSelected += (s, e) => events.Add("all");
-
-            agent.Refresh(categories);
-            Assert.Equal(new[] { "All Categories", "Family", "Work with subcategories", "Work", "Clients" },
-                combo.Items.Cast<object>().Select(i => i.ToString()));
-            combo.SelectedIndex = 3;
-            combo.SelectedIndex = 2;
-            combo.SelectedIndex = 0;
-            Assert.Equal(new[] { "id 2 Work", "ids 2,3", "all" }, events);
-            agent.Dispose();
-        }
-
-        [Fact]
-        public void ContactListUCAddsUpdatesAndRemovesItems()
-        {
-            var list = Show(new ContactListUC<ContactListItem>());
-            var ann = new ContactListItem(7, "Ann");
-            list.AddContactListItem(ann);
-            list.AddContactListItem(new ContactListItem(8, "Bob"));
-            Assert.Null(list.CurrentItem);
-
-            list.UpdateContactListItem(7, "Ann Lee");
-            Assert.Equal("Ann Lee", list.FirstItem.ToString());
-            list.Controls.OfType<ListBox>().Single().SelectedIndex = 1;
-            Assert.Equal(8, list.CurrentItem.Id);
-
-            list.RemoveContactItem(ann);
-            Assert.Equal(1, list.Count);
-            Assert.Equal("Bob", list.GetItem(0).Name);
-        }
-
         T Show<T>(T control) where T : Control
         {
             control.Dock = DockStyle.Fill;

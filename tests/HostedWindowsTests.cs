@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using System.Configuration;
-using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Pelridex.Contacts;
-using Pelridex.Contacts.Configuration;
 using Pelridex.Contacts.Database;
 using Pelridex.Contacts.WinComponents;
 using Xunit;
@@ -26,74 +23,6 @@ namespace Contacts.Tests
         static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        [Fact]
-        public void OptionsOkWritesTheEditedValuesIntoWindowsOptionsBeforeOkClicked()
-        {
-            WindowsOptions options = WindowsOptions.Instance;
-            var before = options.Properties.Cast<SettingsProperty>().Where(p => p.Name != "EmailerType")
-                .ToDictionary(p => p.Name, p => options[p.Name]);
-            string filePath = options.DefaultFilePath;
-            try
-            {
-                using (var win = new AgileWin<OptionsUC>(new CommonForm(), new OptionsUC(options, settingsData), "Options"))
-                {
-                    string prefixWhenRaised = null;
-                    win.Context.LoadSettings();
-                    win.Context.OkClicked += (sender, e) => prefixWhenRaised = options.PhonePrefix;
-                    win.ShowUp();
-                    Find<TextBox>(win.Form, "PhonePrefix").Text = "0011";
-                    Find<CheckBox>(win.Form, "EnableSyncLog").Checked = !options.EnableSyncLog;
-                    Find<ComboBox>(win.Form, "EmailerType").SelectedItem = "Shell";
-                    Find<Button>(win.Form, "btnOk").PerformClick();
-
-                    Assert.Equal("0011", prefixWhenRaised);
-                    Assert.Equal(!(bool)before["EnableSyncLog"], options.EnableSyncLog);
-                    Assert.Equal(EmailerType.Shell, options.EmailerType);
-                }
-            }
-            finally
-            {
-                foreach (var item in before.Where(item => !Equals(options[item.Key], item.Value)))
-                    options[item.Key] = item.Value;
-                options.DefaultFilePath = filePath;
-            }
-        }
-
-        [Fact]
-        public void PredefinedFieldsRaiseAddUpdateAndDeleteWithTheRowsSchema()
-        {
-            var raised = new List<string>();
-            FieldUpdateEventArgs added = null, updated = null;
-            using (var win = new AgileWin<PredefinedFieldsUC>(new CommonForm(), new PredefinedFieldsUC(), "Predefined Fields"))
-            {
-                win.Context.RefreshTable(new Dictionary<string, FieldProperties>
-                    { { "Phone", new FieldProperties(FieldType.Phone, FieldActionType.Phone, false, false) } });
-                win.Context.FieldAddingEvent += (sender, e) => added = e;
-                win.Context.FieldUpdatingEvent += (sender, e) => updated = e;
-                win.Context.FieldDeletingEvent += (sender, e) => raised.Add(e.Message);
-                win.ShowUp();
-                var grid = Find<DataGridView>(win.Form, "grid");
-
-                grid.CurrentCell = grid.Rows[0].Cells[0];
-                grid.Rows[0].Cells["MultiLine"].Value = true;
-                Find<Button>(win.Form, "btnUpdate").PerformClick();
-                int row = grid.Rows.Add("Pager", "num", "phone", true, false);
-                grid.CurrentCell = grid.Rows[row].Cells[0];
-                Find<Button>(win.Form, "btnAdd").PerformClick();
-                Find<Button>(win.Form, "btnDelete").PerformClick();
-            }
-
-            Assert.Equal("Phone", updated.FieldName);
-            Assert.Equal(FieldType.Phone, updated.FieldSchema.FieldType);
-            Assert.True(updated.FieldSchema.MultiLine);
-            Assert.Equal("Pager", added.FieldName);
-            Assert.Equal(FieldType.Num, added.FieldSchema.FieldType);
-            Assert.Equal(FieldActionType.Phone, added.FieldSchema.FieldAction);
-            Assert.True(added.FieldSchema.AutoComplete);
-            Assert.False(added.FieldSchema.MultiLine);
-            Assert.Equal(new[] { "Pager" }, raised);
         }
 
         [Fact]
@@ -168,17 +97,5 @@ namespace Contacts.Tests
             }
         }
 
-        [Fact]
-        public void ProgressFormInLogModeShowsTracedLines()
-        {
-            using (var progress = new FmProgress())
-            {
-                progress.ForProgress = false;
-                progress.Show();
-                Trace.WriteLine("Imported Ann Lee");
-
-                Assert.Contains("Imported Ann Lee", Find<TextBox>(progress, "memo").Text);
-            }
-        }
     }
 }

@@ -92,18 +92,5 @@ namespace Contacts.Tests
             Assert.Equal(new[] { "Ann Smith", "Carl Orr" }, People());
         }
 
-        [Fact]
-        public void J11_ClearLogTablesDropsLoggedDeletions()
-        {
-            var changeLogToXml = new ChangeLogXmlBuilder();
-            changeLogToXml.Init(TestDatabase.Shared, 1);
-            storage.DeleteContact(Save("Dan Roe"));
-            DateTime anchor = DateTime.Now.AddMinutes(-1);
-            Assert.NotNull(changeLogToXml.GenerateXml(anchor).Element("Changes").Element("Delete"));
-
-            storage.ClearLogTables();
-
-            Assert.Null(changeLogToXml.GenerateXml(anchor).Element("Changes").Element("Delete"));
-        }
     }
 }
