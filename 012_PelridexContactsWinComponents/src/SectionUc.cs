@@ -115,7 +115,7 @@ namespace Pelridex.Contacts.WinComponents
                 // Needs fieldSettings, which the parameterless constructor leaves unset until it
                 // is injected.
                 FieldProperties fieldProperties = fieldSettings.GetFieldProperties(fieldUc.FieldName);
-                // Only fields whose action is MapLocation feed the map. If two fields share a
+                // Only fields whose action is Map feed the map. If two fields share a
                 // type, the later one in display order wins.
                 if (fieldProperties.FieldAction != FieldActionType.Map) continue;
                 switch (fieldProperties.FieldType)
