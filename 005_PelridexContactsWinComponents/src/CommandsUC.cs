@@ -47,6 +47,7 @@ namespace Pelridex.Contacts.WinComponents
 			Button button = new Button();
 			button.Text = text;
 			button.Width = 150;
+			button.AutoSize = true;
 			button.Click += (sender, e) => command();
 			panel.Controls.Add(button);
 		}
