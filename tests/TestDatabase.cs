@@ -1,16 +1,16 @@
 using System;
-using System.IO;
-using FirebirdSql.Data.FirebirdClient;
+using System.Reflection;
 using Pelridex.Common.Database;
 using Pelridex.Contacts.Database;
+using Pelridex.Contacts.WinComponents;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Contacts.Tests
 {
     /// <summary>
-    /// Creates a new database on the local Firebird server from db/contacts.sql, the way the start
-    /// does, and gives its connection string.
+    /// Creates a new database on the local Firebird server through the start's own step, and gives
+    /// its connection string.
     /// </summary>
     public static class TestDatabase
     {
@@ -25,12 +25,11 @@ namespace Contacts.Tests
                 Database = "/var/lib/firebird/3.0/data/test-" + name + "-" + Guid.NewGuid().ToString("N") + ".fdb"
             };
             string connectionString = FirebirdDataAccess.ComposeConnectionStringInfo(info);
-            FbConnection.CreateDatabase(connectionString);
-            using (var dataAccess = new FirebirdDataAccess())
-            {
-                dataAccess.ConnectionString = connectionString;
-                dataAccess.RunSqlFile(Path.Combine(RepositoryFolder, "db", "contacts.sql"));
-            }
+            // The start's own step: a missing database is created from db/contacts.sql, which the
+            // build copies beside the tests as beside Contacts.exe.
+            typeof(FormFactory).Assembly.GetType("Pelridex.Contacts.Program")
+                .GetMethod("CreateDatabaseIfMissing", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { connectionString });
             return connectionString;
         }
 
@@ -68,17 +67,6 @@ namespace Contacts.Tests
                 OCServerSettings.Instance.Init(SettingsData.Instance);
                 OCServerSettings.Instance.ReloadFieldSettings();
                 settingsLoaded = true;
-            }
-        }
-
-        public static string RepositoryFolder
-        {
-            get
-            {
-                var dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "Contacts.csproj")))
-                    dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-                return dir;
             }
         }
     }

@@ -30,20 +30,29 @@ namespace Pelridex.Contacts.WinComponents
 		{
 			theTree.BeginUpdate();
 			theTree.Nodes.Clear();
-			TreeNode root = new CategoryTreeNode();
-			root.Name = "0";
-			root.Text = "All Categories";
+			TreeNode root = NewRootNode(categories);
 			theTree.Nodes.Add(root);
-			AddChildNodes(root, categories);
 			root.Expand();
 			theTree.EndUpdate();
 			theTree.SelectedNode = root;
 		}
 
 		/// <summary>
+		/// The root "All Categories" with the categories below it.
+		/// </summary>
+		internal static TreeNode NewRootNode(IList<CategoryData> categories)
+		{
+			TreeNode root = new CategoryTreeNode();
+			root.Name = "0";
+			root.Text = "All Categories";
+			AddChildNodes(root, categories);
+			return root;
+		}
+
+		/// <summary>
 		/// Adds the categories whose ParentId is the node's Name below it, recursively.
 		/// </summary>
-		internal static void AddChildNodes(TreeNode node, IList<CategoryData> categories)
+		static void AddChildNodes(TreeNode node, IList<CategoryData> categories)
 		{
 			long parentId = Convert.ToInt64(node.Name);
 			foreach (CategoryData category in categories.Where(c => c.ParentId == parentId).OrderBy(c => c.OrderNo))

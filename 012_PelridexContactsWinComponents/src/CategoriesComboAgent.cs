@@ -38,11 +38,8 @@ namespace Pelridex.Contacts.WinComponents
 		public void Refresh(IList<CategoryData> categories)
 		{
 			treeView.Nodes.Clear();
-			CategoryTreeNode root = new CategoryTreeNode();
-			root.Name = "0";
-			root.Text = "All Categories";
+			TreeNode root = CategoriesBaseUC.NewRootNode(categories);
 			treeView.Nodes.Add(root);
-			CategoriesBaseUC.AddChildNodes(root, categories);
 			if (withSubcategories)
 				AddSubcategoriesEntries(root.Nodes);
 
