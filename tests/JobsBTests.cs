@@ -236,6 +236,10 @@ namespace Contacts.Tests
             var texts = new List<string>();
             var answered = new HashSet<Form>();
             var next = new Queue<DialogResult>(answers);
+            // Mono's file dialog opens in the folder stored in ~/.mono/mwf_config, which may be the
+            // test output of a checkout deleted since; then it complains before it opens.
+            if (path != null)
+                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config"));
             EventHandler idle = delegate
             {
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !answered.Contains(f));
