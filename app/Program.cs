@@ -21,6 +21,9 @@ namespace Pelridex.Contacts
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Under Mono an exception that escapes a window's event handler would end the program;
+            // it is shown, as under .NET on Windows, and the program goes on.
+            Application.ThreadException += (sender, e) => ExceptionMessageBox.Show(null, e.Exception);
 
             var appSettings = ConfigurationManager.AppSettings;
             var logOnInfo = new FirebirdLogOnInfo

@@ -262,6 +262,8 @@ namespace Contacts.Tests
             MainContactUC companies = Companies();
             List(companies).SelectedIndex = 0;
             MainContactUC window = People(ann);
+            ToolStripItem action = Ui.Get<ToolStripItem>(window, "btnAction"), more = Ui.Get<ToolStripItem>(window, "btnMore");
+            var toolbar = new[] { action.Bounds, more.Bounds };
             Find<TabControl>(window, t => true).SelectedIndex = 1;
             ListBox links = Ui.Get<ListBox>(Find<ContactListUC<Relationship>>(window, l => true), "listBox1");
 
@@ -282,6 +284,10 @@ namespace Contacts.Tests
             Ui.ClickMenu(window, "Companies", "Break Relationship");
             Ui.ClickMenu(window, "Record", "Save");
             Assert.Empty(storage.GetContact(ann).Companies);
+
+            // Back on Details, Action and >> are back where the tab menu pushed them out.
+            Find<TabControl>(window, t => true).SelectedIndex = 0;
+            Assert.Equal(toolbar, new[] { action.Bounds, more.Bounds });
         }
 
         // Answers the next relationship dialog with this relationship.

@@ -65,11 +65,13 @@ namespace Contacts.Tests
         }
 
         // Enters the field's value as a click would, and lets the posted selection run.
-        void Select(string fieldName)
+        Control Select(string fieldName)
         {
             FieldUC field = Ui.AllControls(window).OfType<FieldUC>().First(f => f.FieldName == fieldName);
-            field.Controls.Find("valueTextBox", false)[0].Focus();
+            Control box = field.Controls.Find("valueTextBox", false)[0];
+            box.Focus();
             Application.DoEvents();
+            return box;
         }
 
         int linesRead;
@@ -99,8 +101,10 @@ namespace Contacts.Tests
             Open(Save("Ann Lee", "Email", "ann@example.com", "Phone", "02 9876 5432", "Skype", "02 1234", "Web", "www.example.com",
                 "File", "note.txt", "Street", "12 High St", "City", "Springfield"));
 
-            Select("Email");
-            ActionButton.PerformClick();
+            // F9 as the first key after the start.
+            Control box = Select("Email");
+            Message keyDown = Message.Create(box.Handle, 0x100, (IntPtr)Keys.F9, IntPtr.Zero);
+            box.PreProcessMessage(ref keyDown);
             Assert.Equal("mapi to=Ann Lee<ann@example.com>; cc=; bcc=; subject=; body=; attach=", Sent("mapi "));
 
             Select("Phone");
@@ -136,21 +140,31 @@ namespace Contacts.Tests
         [Fact]
         public void J24_EmailToSelectedContactsNamesThoseWithoutAnAddress()
         {
-            options.EmailerType = EmailerType.OutlookExpress;
-            Save("Bob Ray", "Phone", "111");
+            options.EmailerType = EmailerType.Default;
+            Save("Bob Ray", "Email", "bob@example.com");
+            Save("Cy Nox", "Phone", "111");
             Open(Save("Ann Lee", "Email", "ann@example.com"));
             string status = null;
             Ui.Get<ActionAgent>(window, "actionAgent").StatusMessageOccurred += (sender, e) => status = e.Message;
 
+            Select("Email");
             Ui.ClickMenu(Ui.Get<ContextMenuStrip>(window, "menuContactList"), "Select all");
             Ui.Get<Control>(window, "contactListUC").Focus();
             Application.DoEvents();
             Ui.ClickMenu(ActionButton.DropDown, "Create Email to Selected Contacts");
 
-            Assert.Equal("outlook display to=Ann Lee<ann@example.com>; cc=; bcc=; subject=; body=; attach=", Sent("outlook "));
-            Assert.Equal("The following contacts have no Email address: Bob Ray" + Environment.NewLine, status);
+            Assert.Equal("mapi to=Ann Lee<ann@example.com>, Bob Ray<bob@example.com>; cc=; bcc=; subject=; body=; attach=", Sent("mapi "));
+            Assert.Equal("The following contacts have no Email address: Cy Nox" + Environment.NewLine, status);
             Ui.ClickMenu(ActionButton.DropDown, "Copy Addresses to Clipboard");
-            Assert.Equal("Ann Lee<ann@example.com>", Clipboard.GetText());
+            Assert.Equal("Ann Lee<ann@example.com>,Bob Ray<bob@example.com>", Clipboard.GetText());
+
+            // Outlook Express offers the Outlook items.
+            options.EmailerType = EmailerType.OutlookExpress;
+            Select("Email");
+            Ui.Get<Control>(window, "contactListUC").Focus();
+            Application.DoEvents();
+            Ui.ClickMenu(ActionButton.DropDown, "Create Email to Selected Contacts");
+            Assert.StartsWith("outlook display to=Ann Lee<ann@example.com>", Sent("outlook "));
         }
 
         [Fact]

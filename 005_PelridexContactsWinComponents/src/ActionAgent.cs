@@ -330,9 +330,11 @@ namespace Pelridex.Contacts.WinComponents
                             }
                         }
 
-                        // This branch builds a single action from actionData, the last field
-                        // value, rather than from the selected contacts.
-                        AddSingleAction("Email", actionData, defaultImage);
+                        if (IconButton)
+                        {
+                            Button.Image = defaultImage;
+                        }
+                        AddFirstButtonMenuItem("Create Email to Selected Contacts", HandleEmailClick);
                     }
                     break;
                 case EmailerType.EmailLauncher:
@@ -415,9 +417,12 @@ namespace Pelridex.Contacts.WinComponents
 
             // A hidden item carries the F9 shortcut. Pressing F9 then runs the same handler as
             // clicking the button, even though no visible menu exists.
-            ToolStripMenuItem item = Button.DropDownItems.Add("dummy", null, HandleActionButtonClick) as ToolStripMenuItem;
+            // Under Mono a shortcut set after the item joins the menu is not seen until the
+            // drop-down has been shown, so the key is set first.
+            ToolStripMenuItem item = new ToolStripMenuItem("dummy", null, HandleActionButtonClick);
             item.ShortcutKeys = Keys.F9;
             item.Visible = false;
+            Button.DropDownItems.Add(item);
             Button.ShowDropDownArrow = false;
             singleAction = true;
         }
@@ -430,9 +435,11 @@ namespace Pelridex.Contacts.WinComponents
         void AddFirstButtonMenuItem(string text, EventHandler handler)
         {
             // The first item always takes F9, so the keyboard runs the primary action of whatever
-            // menu is currently built.
-            ToolStripMenuItem item = Button.DropDownItems.Add(text, null, handler) as ToolStripMenuItem;
+            // menu is currently built. The key is set before the item joins the menu, for Mono (see
+            // AddSingleAction).
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
             item.ShortcutKeys = Keys.F9;
+            Button.DropDownItems.Add(item);
             Button.ShowDropDownArrow = true;
             singleAction = false;
         }

@@ -340,6 +340,9 @@ namespace Pelridex.Contacts.WinComponents
 			this.companiesToolStripMenuItem.Visible = false;
 			this.contactsToolStripMenuItem.Visible = false;
 			this.associatedToolStripMenuItem.Visible = false;
+			// Mono does not lay the menu strip out again when items are hidden, so Action and >>
+			// would stay in the overflow where a tab menu pushed them.
+			this.menuStrip1.PerformLayout();
 		}
 
 		
