@@ -92,6 +92,47 @@ namespace Contacts.Tests
         }
 
         [Fact]
+        public void DeletionIsLoggedForTheOwnerOfTheContact()
+        {
+            ContactsData.Instance.Init(connectionString, 2);
+            try
+            {
+                var saved = SavePerson(Unique("Owen Two"));
+                Assert.True(storage.DeleteContact(saved.Id));
+                Assert.Equal(1, Count("select count(*) from DeletionLog where OwnerId=2 and ContactId=" + saved.Id));
+            }
+            finally
+            {
+                TestDatabase.Use(connectionString);
+            }
+        }
+
+        [Fact]
+        public void ContactStoredAsTheOtherTypeIsUpdated()
+        {
+            Company company = storage.CreateNewCompany();
+            company.FullName = Unique("Moss");
+            company = (Company)storage.SaveContact(company);
+            storage.SaveContact(new Person(company.Id, company.FullName + " Ltd", "Moss", "", "", "", ""));
+            Assert.Equal(company.FullName + " Ltd", storage.GetContact(company.Id).FullName);
+
+            var person = SavePerson(Unique("Ned Moss"));
+            storage.SaveContact(new Company(person.Id, person.FullName + " Jr", ""));
+            Assert.Equal(person.FullName + " Jr", storage.GetContact(person.Id).FullName);
+        }
+
+        [Fact]
+        public void EqualContactsSectionsAndRelationshipsHashAlike()
+        {
+            Person a = new Person(1, "Ann Lee", "Lee", "Ann", "", "", ""), b = new Person(2, "Ann Lee", "Lee", "Ann", "", "", "");
+            a.Sections.Add(new Section("Home"));
+            b.Sections.Add(new Section("Home"));
+            Assert.Single(new[] { a, b }.Distinct(ContactComparer.Default));
+            Assert.Single(new[] { a.Sections[0], b.Sections[0] }.Distinct(new SectionComparer()));
+            Assert.Single(new[] { new Relationship(5, "Acme", "Owner"), new Relationship(5, "Acme Ltd", "Owner") }.Distinct());
+        }
+
+        [Fact]
         public void CompanyLinkedToPeopleShowsTheRelationshipBothWays()
         {
             Company company = storage.CreateNewCompany();
@@ -115,8 +156,8 @@ namespace Contacts.Tests
             TestDatabase.Use(TestDatabase.Create("search"));
             try
             {
-                var zoe = SavePerson("Zoe Quill");
-                var zed = SavePerson("zed Quarry");
+                var zoe = SavePerson("Zoe Quill", "zoe@example.com");
+                var zed = SavePerson("zed Quarry", "zed@example.com");
                 Company company = storage.CreateNewCompany();
                 company.FullName = "Zenith Quarry";
                 company = (Company)storage.SaveContact(company);
@@ -132,6 +173,7 @@ namespace Contacts.Tests
                 Assert.Equal(new[] { "zed Quarry" }, search.SearchByCategory(school).Select(i => i.Name));
                 Assert.Equal(2, search.SearchByCategories(new List<long> { friends, school }).Count);
                 Assert.Equal(new[] { "Z" }, navigation.GetContactsInitials(false));
+                Assert.Equal(new[] { "zoe@example.com" }, search.SearchEmailAddressesOfContacts(new List<long> { zoe.Id }).Select(e => e.EmailAddress));
             }
             finally
             {
@@ -253,14 +295,16 @@ namespace Contacts.Tests
             TestDatabase.Use(source);
             try
             {
-                SavePerson("Old Entry");
+                var old = SavePerson("Old Entry");
                 var anchor = DateTime.Now.AddSeconds(1);
                 System.Threading.Thread.Sleep(2500);
                 var person = SavePerson("Kim Page", "kim@example.com");
                 var builder = new ChangeLogXmlBuilder();
                 builder.Init(source, 1);
+                old.FullName = "Old Entry Renamed";
+                storage.SaveContact(old);
                 XElement log = builder.GenerateXml(anchor);
-                Assert.Equal(new[] { person.Id.ToString() }, log.Descendants("C").Select(c => (string)c.Attribute("ID")));
+                Assert.Equal(new[] { old.Id, person.Id }, log.Descendants("C").Select(c => (long)c.Attribute("ID")).OrderBy(id => id));
 
                 TestDatabase.Use(TestDatabase.Create("changelog"));
                 var apply = new ChangeLogXmlToDb(storage);
@@ -287,6 +331,21 @@ namespace Contacts.Tests
             Assert.Equal(surname, analysis.Surname);
             Assert.Equal(givenName, analysis.GivenName);
             Assert.Equal(additionalName, analysis.AdditionalName);
+        }
+
+        [Fact]
+        public void RussianAndYiNamesKeepNoPartOfThePreviousName()
+        {
+            var analysis = new PersonNameAnalysis();
+            Func<string, string[]> parts = name =>
+            {
+                analysis.AnalyzeName(name);
+                return new[] { analysis.Surname, analysis.GivenName, analysis.AdditionalName };
+            };
+            Assert.Equal(new[] { "Сидоров", "Иван", "Петрович" }, parts("Иван Петрович Сидоров"));
+            Assert.Equal(new[] { "Петрова", "Анна", "" }, parts("Анна Петрова"));
+            Assert.Equal(new[] { "Смит", "Анна", "" }, parts("Анна Смит"));
+            Assert.Equal(new[] { "", "", "" }, parts("\uA000\uA001"));
         }
 
         [Fact]

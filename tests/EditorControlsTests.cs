@@ -135,18 +135,35 @@ namespace Contacts.Tests
 
             TreeNode family = AddAndRename(uc, top, "Family");
             TreeNode work = AddAndRename(uc, top, "Work");
-            tree.SelectedNode = work;
+
+            // Opened again, a move alone is a change.
+            form.Controls.Clear();
+            uc = Show(new CategoriesEditUC(CategoryDataSource.Instance, false));
+            uc.RefreshCategories(navigation.GetCategories(false));
+            tree = uc.Controls.OfType<TreeView>().Single();
+            tree.SelectedNode = tree.Nodes.Find(work.Name, true)[0];
             ClickMenu(uc, "Move  Up");
+            Assert.True(uc.Modified);
             Assert.Equal(new[] { "Family " + topId + " 1", "Work " + topId + " 0" }, Stored(family, work));
 
             tree.SelectedNode = tree.Nodes.Find(work.Name, true)[0];
             ClickMenu(uc, "Move One Level Down");
             Assert.Equal(new[] { "Family " + topId + " 0", "Work " + family.Name + " 0" }, Stored(family, work));
 
-            tree.SelectedNode = top;
+            tree.SelectedNode = tree.Nodes.Find(topId, true)[0];
             Ui.AnswerNextDialog(DialogResult.Yes);
             ClickMenu(uc, "Delete Selected Category");
             Assert.Empty(Stored(top, family, work));
+        }
+
+        [Fact]
+        public void SectionWithoutNotesIsNotModifiedWhenShown()
+        {
+            var person = new Person(7, "Uma Hill", "Hill", "Uma", "", "", "");
+            person.Sections.Add(new Section(8, "Personal", null));
+            var uc = Show(new PersonUC(FieldSettings.Instance));
+            uc.Person = person;
+            Assert.False(uc.Modified);
         }
 
         [Fact]

@@ -119,6 +119,11 @@ namespace Contacts.Tests
                 Assert.True(log.Visible);
                 Assert.Equal("Log", log.Text);
                 Assert.Contains("Traced before the log was opened", log.Controls["memo"].Text);
+
+                Trace.WriteLine("Traced with a category", "Sync");
+                Trace.Write(new Exception("Traced exception"));
+                Assert.Single(Regex.Matches(log.Controls["memo"].Text, "Traced with a category"));
+                Assert.Single(Regex.Matches(log.Controls["memo"].Text, "Traced exception"));
             }
         }
 

@@ -90,6 +90,7 @@ namespace Contacts.Tests
         public void J15_NewPersonIsSavedWithSplitName()
         {
             MainContactUC window = People();
+            OCServerSettings.Instance.ReloadFieldSettings();
             Ui.ClickMenu(window, "Record", "New");
             Assert.Equal(new[] { "Personal", "Work" }, Ui.AllControls(window).OfType<SectionUc>().Select(s => s.Model.Name));
             Box(window, "Full Name:").Text = "Mary Lee";
@@ -140,6 +141,12 @@ namespace Contacts.Tests
             Ui.ClickMenu(window, "Record", "Save");
             Assert.Equal("Warning", caption);
             Assert.Equal("John Smith", storage.GetContact(id).FullName);
+
+            Ui.ClickMenu(window, "Record", "New");
+            Box(window, "Full Name:").Text = "Not Kept";
+            Ui.ClickMenu(window, "Record", "Discard Changes");
+            Assert.Equal(new[] { "John Smith" }, search.SearchAllPeople().Select(i => i.Name));
+            Assert.Equal("", Box(window, "Full Name:").Text);
         }
 
         [Fact]

@@ -60,6 +60,8 @@ namespace Contacts.Tests
 
             new EmailClientFacade(EmailClientType.Shell).SendMail(to, cc, bcc, "Hello", "See you", null);
             Assert.Equal("xdg-open mailto:Ann <ann@example.com>?cc=bob@example.com&bcc=cat@example.com", LastLine("xdg-open "));
+            new EmailClientFacade(EmailClientType.Shell).SendMail(to, null, bcc, "Hello", "See you", null);
+            Assert.Equal("xdg-open mailto:Ann <ann@example.com>?bcc=cat@example.com", LastLine("xdg-open mailto:Ann <ann@example.com>?b"));
         }
 
         [Fact]

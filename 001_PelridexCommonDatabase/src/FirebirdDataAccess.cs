@@ -59,7 +59,18 @@ namespace Pelridex.Common.Database
             FbConnection connection = new FbConnection(ConnectionString);
             connection.Open();
             FbCommand command = new FbCommand(query, connection);
-            DbDataReader reader = command.ExecuteReader(CommandBehavior.CloseConnection | CommandBehavior.SequentialAccess);
+            DbDataReader reader;
+            try
+            {
+                reader = command.ExecuteReader(CommandBehavior.CloseConnection | CommandBehavior.SequentialAccess);
+            }
+            catch
+            {
+                // No reader owns the connection yet, so a failed query closes it here.
+                command.Dispose();
+                connection.Dispose();
+                throw;
+            }
 
             return new ReaderHelper(reader);
         }

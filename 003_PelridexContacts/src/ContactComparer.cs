@@ -65,12 +65,12 @@ namespace Pelridex.Contacts
 
 
         /// <summary>
-        /// This uses reference hashing, so contacts that compare equal here can get different hash
-        /// codes.
+        /// Hashes the full name, which Equals compares, so contacts that compare equal here get
+        /// the same hash code.
         /// </summary>
         public override int GetHashCode(Contact obj)
         {
-            return obj.GetHashCode();
+            return (obj.FullName ?? string.Empty).GetHashCode();
         }
 
         #endregion

@@ -388,8 +388,8 @@ namespace Pelridex.Contacts
         }
 
         /// <summary>
-        /// This returns true when there is no original contact. The person branch compares the name
-        /// parts, the title and the memo.
+        /// This returns true when there is no original contact, or when it is of the other type.
+        /// The person branch compares the name parts, the title and the memo.
         /// </summary>
         private bool IsMainSectionModified()
         {
@@ -401,9 +401,10 @@ namespace Pelridex.Contacts
             if (modifiedPerson != null)
             {
                 Person originalPerson = OriginalContact as Person;
-                // FullName is read through the base type. The other members need originalPerson,
-                // which is null if the original is a Company.
-                return (modifiedPerson.FullName != OriginalContact.FullName
+                // FullName is read through the base type. originalPerson is null if the original
+                // is a Company, which counts as modified.
+                return (originalPerson == null
+                    || modifiedPerson.FullName != OriginalContact.FullName
                     || modifiedPerson.Surname != originalPerson.Surname
                     || modifiedPerson.MiddleName != originalPerson.MiddleName
                     || modifiedPerson.GivenName != originalPerson.GivenName
@@ -413,7 +414,8 @@ namespace Pelridex.Contacts
 
             Company modifiedCompany = ModifiedContact as Company;
             Company originalCompany = OriginalContact as Company;
-            return (modifiedCompany.FullName != originalCompany.FullName
+            return (originalCompany == null
+                || modifiedCompany.FullName != originalCompany.FullName
                 || modifiedCompany.Memo != originalCompany.Memo);
         }
 

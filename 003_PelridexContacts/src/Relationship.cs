@@ -70,12 +70,11 @@ namespace Pelridex.Contacts
 
 
         /// <summary>
-        /// The hash includes Name but Equals does not, so two equal relationships with different
-        /// names can get different hashes.
+        /// The hash takes the tags and the Id, as Equals does, so Name does not change it.
         /// </summary>
         public override int GetHashCode()
         {
-            return (RelationshipTags + Name + Id.ToString()).GetHashCode();
+            return (RelationshipTags + Id.ToString()).GetHashCode();
         }
 
         public override string ToString()
@@ -114,9 +113,11 @@ namespace Pelridex.Contacts
             if (legacyOnes.Count != newOnes.Count)
                 return false;
 
+            // Each match is taken out, so a relationship held twice needs two in the new list.
+            List<Relationship> unmatched = new List<Relationship>(newOnes);
             foreach (Relationship r in legacyOnes)
             {
-                if (newOnes.IndexOf(r) < 0)
+                if (!unmatched.Remove(r))
                     return false;
             }
             return true;

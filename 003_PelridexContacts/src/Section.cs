@@ -165,7 +165,7 @@ namespace Pelridex.Contacts
 
         public override int GetHashCode(Field obj)
         {
-            return obj.GetHashCode();
+            return (obj.Name + obj.Value).GetHashCode();
         }
 
         #endregion
@@ -196,7 +196,7 @@ namespace Pelridex.Contacts
 
         public override int GetHashCode(Section obj)
         {
-            return obj.GetHashCode();
+            return (obj.Name ?? string.Empty).GetHashCode();
         }
 
         #endregion

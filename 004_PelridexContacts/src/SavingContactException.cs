@@ -60,10 +60,12 @@ namespace Pelridex.Contacts
 		}
 
 		/// <summary>
-		/// Reason is not restored here, so after deserialization it reads as Unknown even though
-		/// GetObjectData wrote it.
+		/// Restores the Reason that GetObjectData wrote.
 		/// </summary>
-		protected SavingContactException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		protected SavingContactException(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+			this.reason = (ReasonOfFailingSavingContact)info.GetValue("Reason", typeof(ReasonOfFailingSavingContact));
+		}
 
 		[SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)

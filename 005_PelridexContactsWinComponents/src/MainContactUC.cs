@@ -862,9 +862,12 @@ namespace Pelridex.Contacts.WinComponents
 
 		private void DiscardChanges()
 		{
-			// Reloads the stored copy by Id, discarding edits. For an unsaved contact, whose Id is
-			// 0, this goes through CreateContact instead.
-			ShowContact(this.contactUC.Contact.Id);
+			// Reloads the stored copy by Id, discarding edits. An unsaved contact, whose Id is 0,
+			// is replaced by a blank one without being saved.
+			if (this.contactUC.Contact.Id == 0)
+				LoadWithNewContact();
+			else
+				ShowContact(this.contactUC.Contact.Id);
 		}
 
 		private void categoriesButton_Click(object sender, EventArgs e)

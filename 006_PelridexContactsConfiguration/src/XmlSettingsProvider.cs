@@ -105,7 +105,7 @@ namespace Pelridex.Contacts.Configuration
 						xel.Value = Convert.ToString(color.ToArgb());
 					}
 					else
-						xel.Value = pro.SerializedValue.ToString();
+						xel.Value = pro.SerializedValue == null ? String.Empty : pro.SerializedValue.ToString();
 				}
 			}
 		}

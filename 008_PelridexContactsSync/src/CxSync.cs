@@ -83,8 +83,16 @@ namespace Pelridex.Contacts.Sync
         public void ShowModal(System.Windows.Forms.IWin32Window owner)
         {
             LoadSyncForm();
-            syncForm.ShowDialog(owner);
-
+            // A form already shown modeless can not be shown as a dialog, so it is brought forward.
+            if (syncForm.Visible)
+            {
+                syncForm.BringToFront();
+                return;
+            }
+            System.Windows.Forms.Form form = syncForm;
+            form.ShowDialog(owner);
+            // Closing a dialog does not dispose it, and FormClosed has already dropped the field.
+            form.Dispose();
         }
 
         /// <summary>

@@ -126,7 +126,8 @@ namespace Pelridex.Contacts.Database
             Dictionary<string, long> theComparer=new Dictionary<string,long>(StringComparer.CurrentCultureIgnoreCase);
             foreach (var item in theCatPaths)
             {
-                theComparer.Add(item.Value, item.Key);
+                // Two categories may share a path; the later one is reused.
+                theComparer[item.Value] = item.Key;
             }
             long result;
             foreach (var newPath in newPaths)

@@ -206,9 +206,10 @@ namespace Pelridex.Contacts.Database
         {
             // A contact counts as updated only if it was created at or before the anchor and then
             // had its own row, a section field or a field deletion changed after it. Contacts with
-            // field deletions are included even when they are new.
-            using (ReaderHelper dr = dbAccess.ReadQuery(string.Format("select distinct People.* from people, sectionfields where contactId=people.ID " + 
-                "and (( People.CreateDate<={0}  and People.DateModified>{0}) or (sectionfields.datemodified>{0} and People.CreateDate<={0})) " + 
+            // field deletions are included even when they are new. The left join keeps contacts
+            // that have no section fields.
+            using (ReaderHelper dr = dbAccess.ReadQuery(string.Format("select distinct People.* from people left join sectionfields on sectionfields.contactId=people.ID where " + 
+                "(( People.CreateDate<={0}  and People.DateModified>{0}) or (sectionfields.datemodified>{0} and People.CreateDate<={0})) " + 
                 "union distinct select distinct People.* from People, fielddeletionlog where contactId=people.ID and fielddeletionlog.changetime > {0}", lastAnchorText)))
             {
                 ProcessLoggedContacts(dr, false);

@@ -172,9 +172,9 @@ namespace Pelridex.Contacts.Database
         {
             // A differing non-empty memo is appended on a new line rather than replacing the old
             // one. For example, "A" merged with "B" gives "A", a newline, then "B". An identical
-            // memo is not repeated.
+            // memo is not repeated, and an empty one is simply replaced.
             if (!string.IsNullOrEmpty(contact2.Memo) && contact1.Memo != contact2.Memo)
-                contact1.Memo = contact1.Memo + System.Environment.NewLine + contact2.Memo;
+                contact1.Memo = string.IsNullOrEmpty(contact1.Memo) ? contact2.Memo : contact1.Memo + System.Environment.NewLine + contact2.Memo;
 
             foreach (var section in contact2.Sections)
             {

@@ -207,9 +207,8 @@ namespace Pelridex.Contacts.Database
 
                 if (settings.WindowsOptions.EnableSyncLog)
                 {
-                    // The owner id written to the log is the constant 1, not the owner passed to
-                    // Init.
-                    dbAccess.RunSql(String.Format("Insert into DeletionLog (contactId, deletiontime, ownerid) Values({0}, {1}, {2})", id, OcDatabaseBase.SingleQuoted(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), 1));
+                    // The owner id written to the log is the owner passed to Init.
+                    dbAccess.RunSql(String.Format("Insert into DeletionLog (contactId, deletiontime, ownerid) Values({0}, {1}, {2})", id, OcDatabaseBase.SingleQuoted(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), OwnerId));
                     // Field-level log entries for a deleted contact are cleared, since the
                     // contact-level entry replaces them.
                     dbAccess.RunSql("delete from FieldDeletionLog where contactId=" + id.ToString());

@@ -200,9 +200,9 @@ namespace Pelridex.Contacts.Database
         IList<EmailAddressOfContact> IContactsSearch.SearchEmailAddressesOfContacts(IList<long> contactIds)
         {
             using (ReaderHelper r = dbAccess.ReadQuery(string.Format("select people.id, fullname, fieldvalue from people, sectionfields, predefinedfields where people.id = sectionfields.contactid " +
-                " and sectionfields.fieldname = predefinedfields.fieldname and people.ownerid = {0} and (fieldtype = 'email' or " +
+                " and sectionfields.fieldname = predefinedfields.fieldname and people.ownerid = {0} and people.id in ({1}) and (fieldtype = 'email' or " +
                 "(fieldtype='aemail')) " +
-                "order by fullname, fieldtype", OwnerId)))
+                "order by fullname, people.id, fieldtype", OwnerId, Functions.IdListToCommaText(contactIds))))
             {
                 List<EmailAddressOfContact> emailContacts = new List<EmailAddressOfContact>();
                 // Starts at 0 so the first row always opens a new entry; this relies on stored ids
@@ -213,8 +213,9 @@ namespace Pelridex.Contacts.Database
                     EmailAddressOfContact email;
 
                     long id = r.GetInt64("Id");  //Can not use GetInt32!!
-                    // Rows of one contact arrive together because of the order by. Only the first
-                    // row per id is kept, which is its 'aemail' value when present, else 'email'.
+                    // Rows of one contact arrive together because the order by takes the id before
+                    // the field type. Only the first row per id is kept, which is its 'aemail'
+                    // value when present, else 'email'.
                     if (lastId != id)
                     {
                         email = new EmailAddressOfContact();

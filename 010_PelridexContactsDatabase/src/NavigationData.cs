@@ -77,13 +77,14 @@ namespace Pelridex.Contacts.Database
         /// <summary>
         /// A category counted for every given contact is fully shared; fewer means partly shared.
         /// Counts assume each contact-category pair occurs once. With 2500 contacts the lookup runs
-        /// three times, over 1000, 1000 and 500 ids, and each count is compared with the full total
-        /// of 2500, so a category spread across batches lands in partly shared.
+        /// three times, over 1000, 1000 and 500 ids, and the counts of the batches are added up
+        /// before they are compared with the full total of 2500.
         /// </summary>
         void INavigationData.GetCategoriesOfContacts(IList<long> contacts, out IList<long> fullySharedCategories, out IList<long> partiallySharedContacts)
         {
             IList<long> fullySharedCategoriesInternal = new Collection<long>();
             IList<long> partiallySharedContactsInternal = new Collection<long>();
+            Dictionary<long, int> counts = new Dictionary<long, int>();
             Action<StringBuilder> lookup = someContacts =>
             {
                 using (var reader = dbAccess.ReadQuery(String.Format("select CategoryId, count(*) as CategoryCount from peoplecategory where ContactId in ({0}) group by categoryid", someContacts.ToString())))
@@ -92,10 +93,9 @@ namespace Pelridex.Contacts.Database
                     {
                         var count = reader.GetInt32("CategoryCount");
                         var categoryId = reader.GetInt64("CategoryId");
-                        if (count == contacts.Count)
-                            fullySharedCategoriesInternal.Add(categoryId);
-                        else if (count < contacts.Count)
-                            partiallySharedContactsInternal.Add(categoryId);
+                        int countOfEarlierBatches;
+                        counts.TryGetValue(categoryId, out countOfEarlierBatches);
+                        counts[categoryId] = countOfEarlierBatches + count;
                     } //end while
                 }//end using reader
             }; //end of action
@@ -117,6 +117,14 @@ namespace Pelridex.Contacts.Database
                     sb.Append(",");
 
             } //end foreach
+
+            foreach (var categoryCount in counts)
+            {
+                if (categoryCount.Value == contacts.Count)
+                    fullySharedCategoriesInternal.Add(categoryCount.Key);
+                else if (categoryCount.Value < contacts.Count)
+                    partiallySharedContactsInternal.Add(categoryCount.Key);
+            }
 
             fullySharedCategories = fullySharedCategoriesInternal;
             partiallySharedContacts = partiallySharedContactsInternal;

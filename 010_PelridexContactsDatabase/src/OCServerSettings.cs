@@ -98,11 +98,11 @@ namespace Pelridex.Contacts.Database
 
         /// <summary>
         /// Section names come from a comma list, with empty entries dropped, e.g. "Home,,Work"
-        /// gives two sections. Results are appended, so each reload adds to the existing list
-        /// rather than replacing it.
+        /// gives two sections. Each reload replaces the list.
         /// </summary>
         private void ReloadPredefinedSectionsOfNewPerson()
         {
+            this.predefinedSectionsOfNewPerson.Clear();
             StringCollection sectionNames = new StringCollection();
             sectionNames.AddRange(WindowsOptions.PersonSections.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
             foreach (var sectionName in sectionNames)
@@ -126,10 +126,11 @@ namespace Pelridex.Contacts.Database
         }
 
         /// <summary>
-        /// Same as the person layout, read from CompanySections and also appended on every reload.
+        /// Same as the person layout, read from CompanySections and also replaced on every reload.
         /// </summary>
         private void ReloadPredefinedSectionsOfNewCompany()
         {
+            this.predefinedSectionsOfNewCompany.Clear();
             StringCollection sectionNames = new StringCollection();
             sectionNames.AddRange(WindowsOptions.CompanySections.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
             foreach (var sectionName in sectionNames)

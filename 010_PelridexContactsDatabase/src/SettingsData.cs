@@ -136,9 +136,8 @@ namespace Pelridex.Contacts.Database
 
         StringCollection ISettingsData.GetFieldsOfPredefinedSection(string sectionName)
         {
-            // Rows are not ordered here, so the OrderNo written by SavePredefinedSection is not
-            // applied when reading.
-            using (ReaderHelper r = dbAccess.ReadQuery(string.Format("select FieldName from PredefinedSections where OwnerId={0} and SectionName={1}", OwnerId, SingleQuoted(sectionName))))
+            // Rows come in the OrderNo written by SavePredefinedSection.
+            using (ReaderHelper r = dbAccess.ReadQuery(string.Format("select FieldName from PredefinedSections where OwnerId={0} and SectionName={1} order by OrderNo", OwnerId, SingleQuoted(sectionName))))
             {
                 StringCollection outcome = new StringCollection();
                 while (r.Read())

@@ -511,6 +511,7 @@ namespace Pelridex.Contacts.WinComponents
                 // Renumbers from the clone onward, which includes the displaced sibling.
                 UpdateOrderOfNodeAndNodesFollowing(cloneNode);
                 theTree.SelectedNode = cloneNode;
+                this.modified = true;
             }
 
         }
@@ -538,6 +539,7 @@ namespace Pelridex.Contacts.WinComponents
 
                 UpdateOrderOfNodeAndNodesFollowing(cloneNode.PrevNode);
                 theTree.SelectedNode = cloneNode;
+                this.modified = true;
             }
         }
 
@@ -552,6 +554,7 @@ namespace Pelridex.Contacts.WinComponents
             {
                 TreeNode cloneNode = (TreeNode)node.Clone();
                 TreeNode oldParent = node.Parent;
+                TreeNode oldNextNode = node.NextNode;
 
                 theTree.BeginUpdate();
 
@@ -564,6 +567,8 @@ namespace Pelridex.Contacts.WinComponents
                 theTree.EndUpdate();
 
                 categoryData.UpdateNodeParent(Convert.ToInt64(cloneNode.Name), Convert.ToInt64(oldParent.Parent.Name)); //not secure if the db fails
+                // The siblings left behind in the old parent moved up one place too.
+                UpdateOrderOfNodeAndNodesFollowing(oldNextNode);
                 UpdateOrderOfNodeAndNodesFollowing(cloneNode);
                 theTree.SelectedNode = cloneNode;
                 this.modified = true;
@@ -706,10 +711,16 @@ namespace Pelridex.Contacts.WinComponents
 
                 theTree.SuspendLayout();
 
-                DeleteNode(theTree.SelectedNode, true);
-                theTree.ResumeLayout();
+                try
+                {
+                    DeleteNode(theTree.SelectedNode, true);
+                }
+                finally
+                {
+                    theTree.ResumeLayout();
 
-                this.Cursor = Cursors.Default;
+                    this.Cursor = Cursors.Default;
+                }
 
             }
         }

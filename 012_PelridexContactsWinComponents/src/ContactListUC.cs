@@ -69,11 +69,11 @@ namespace Pelridex.Contacts.WinComponents
 
 		void listBox1_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			if (e.KeyChar == '\r')
+			if (e.KeyChar == '\r' && CurrentItem != null)
 			{
 				// Enter is reported through the double-click event so keyboard users open a
-				// contact the same way as with the mouse; unlike the click handlers, this fires
-				// even when nothing is selected.
+				// contact the same way as with the mouse; like the click handlers, only when an
+				// item is selected.
 				EventsHelper.Fire(doubleClickItemHandler, this, new ContactListItemEventArgs(CurrentItem as ContactListItem));
 			}
 		}

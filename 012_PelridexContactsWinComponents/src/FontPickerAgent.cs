@@ -56,13 +56,15 @@ namespace Pelridex.Contacts.WinComponents
 
 
         /// <summary>
-        /// e.Index can be -1 when the combo draws with no item, and indexing then throws.
+        /// e.Index can be -1 when the combo draws with no item, which leaves just the background.
         /// </summary>
         void DrawItemHandler(object sender, DrawItemEventArgs e)
         {
             e.DrawBackground();
-            e.Graphics.DrawString(regularFontCollection[e.Index], new Font(regularFontCollection[e.Index], box.Font.Size,
-                FontStyle.Regular), Brushes.Black, e.Bounds);
+            if (e.Index < 0)
+                return;
+            using (Font font = new Font(regularFontCollection[e.Index], box.Font.Size, FontStyle.Regular))
+                e.Graphics.DrawString(regularFontCollection[e.Index], font, Brushes.Black, e.Bounds);
         }
 
 

@@ -24,15 +24,18 @@ namespace Pelridex.Contacts.WinComponents
 			}
 		}
 
+		/// <summary>
+		/// The overloads below append their text themselves and do not call the base ones, which
+		/// would append it once more through Write(string) or WriteLine(string). The category is
+		/// not shown.
+		/// </summary>
 		public override void Write(string message, string category)
 		{
-			base.Write(message, category);
 			ProcessTextDelegate(message);
 		}
 
 		public override void Write(object o)
 		{
-			base.Write(o);
 			Exception e = o as Exception;
 			if (e != null)
 			{
@@ -57,21 +60,17 @@ namespace Pelridex.Contacts.WinComponents
 
 		public override void Write(object o, string category)
 		{
-			base.Write(o, category);
 			ProcessTextDelegate(o.ToString());
 		}
 
 		public override void WriteLine(string message, string category)
 		{
-			base.WriteLine(message, category);
-			// The category is passed to the base only; the text box shows just the message plus a
-			// line break.
+			// The text box shows just the message plus a line break.
 			ProcessTextDelegate(message + Environment.NewLine);
 		}
 
 		public override void WriteLine(object o)
 		{
-			base.WriteLine(o);
 			Exception e = o as Exception;
 			if (e != null)
 			{
@@ -92,7 +91,6 @@ namespace Pelridex.Contacts.WinComponents
 
 		public override void WriteLine(object o, string category)
 		{
-			base.WriteLine(o, category);
 			ProcessTextDelegate(o.ToString() + System.Environment.NewLine);
 		}
 
@@ -101,9 +99,10 @@ namespace Pelridex.Contacts.WinComponents
 			if (box.InvokeRequired)
 			{
 				Action<string> ad = ProcessTextDelegate;
-				// Trace calls may come from any thread; Invoke marshals the append onto the UI
-				// thread that owns the text box and blocks until it is done.
-				box.Invoke(ad, text);
+				// Trace calls may come from any thread; BeginInvoke queues the append on the UI
+				// thread that owns the text box without waiting, as the UI thread may itself be
+				// waiting for the trace lock that this thread holds.
+				box.BeginInvoke(ad, text);
 			}
 			else
 				box.AppendText(text);

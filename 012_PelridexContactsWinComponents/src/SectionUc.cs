@@ -162,7 +162,7 @@ namespace Pelridex.Contacts.WinComponents
             // marking applies only to sections that already exist.
             if (model.Id != 0)
             {
-                if (memoTextBox.Text != model.Memo)
+                if (memoTextBox.Text != (model.Memo ?? string.Empty))
                 {
                     memoPanel.BackColor = fieldSettings.EditedColor;
                 }
@@ -377,8 +377,9 @@ namespace Pelridex.Contacts.WinComponents
                     }
                 }
 
-                // A single modified row is enough, so the loop stops at the first one.
-                return cellsModified || SectionName != model.Name || Memo!=model.Memo;
+                // A single modified row is enough, so the loop stops at the first one. A null memo
+                // shows as empty text.
+                return cellsModified || SectionName != model.Name || Memo!=(model.Memo ?? string.Empty);
 
             }
         }

@@ -13,7 +13,7 @@ namespace Pelridex.Contacts.WinComponents
 	public class TreeViewComboAgent
 	{
 		const int indent = 20;
-		IList<CategoryTreeNode> treeNodeList;
+		IList<TreeNode> treeNodeList;
 		ComboBox comboBox;
 
 		public TreeViewComboAgent(ComboBox comboBox)
@@ -23,7 +23,7 @@ namespace Pelridex.Contacts.WinComponents
 			comboBox.DrawItem += new DrawItemEventHandler(comboBox_DrawItem);
 		}
 
-		protected IList<CategoryTreeNode> TreeNodeList
+		protected IList<TreeNode> TreeNodeList
 		{
 			get
 			{
@@ -33,7 +33,7 @@ namespace Pelridex.Contacts.WinComponents
 
 		public void Refresh(TreeNodeCollection treeNodeCollection)
 		{
-			treeNodeList = new List<CategoryTreeNode>();
+			treeNodeList = new List<TreeNode>();
 			ConvertTreeNodeCollectionToPlainList(treeNodeCollection);
 			comboBox.BeginUpdate();
 			comboBox.DataSource = treeNodeList;
@@ -60,7 +60,7 @@ namespace Pelridex.Contacts.WinComponents
 
 		/// <summary>
 		/// Flattens depth-first in pre-order, so each parent appears directly before its children
-		/// in the combo box. Nodes that are not CategoryTreeNode are added as null.
+		/// in the combo box.
 		/// </summary>
 		void ConvertTreeNodeCollectionToPlainList(TreeNodeCollection collection)
 		{
@@ -68,7 +68,7 @@ namespace Pelridex.Contacts.WinComponents
 				return;
 			foreach (TreeNode item in collection)
 			{
-				treeNodeList.Add(item as CategoryTreeNode);
+				treeNodeList.Add(item);
 				ConvertTreeNodeCollectionToPlainList(item.Nodes);
 			}
 		}

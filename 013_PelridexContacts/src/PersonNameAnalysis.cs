@@ -163,8 +163,8 @@ namespace Pelridex.Contacts
          };
 
         /// <summary>
-        /// Two-letter endings are the only ones IsRussianSurname can match, because it compares
-        /// just the last two characters. The three-letter entries such as "ова" never match.
+        /// IsRussianSurname compares the last two and the last three characters, so both the
+        /// two-letter endings and the three-letter ones such as "ова" match.
         /// </summary>
         string[] russianSurnameSuffixes = new[] { "ов", "ев", "ова", "ева", "ин", "ын", "ина", "ына", "ий", "ый", "ая", "яя", "ко" };
 
@@ -195,11 +195,14 @@ namespace Pelridex.Contacts
                 return false;
             }
 
+            // The parts are cleared first, so none of them keeps the previous call's value.
             FullName = fullName;
+            Surname = string.Empty;
+            GivenName = string.Empty;
+            AdditionalName = string.Empty;
             char[] chars = fullName.ToCharArray();
             // Only the first UTF-16 unit is classified, so a leading space, digit or punctuation
-            // mark falls outside every block and the call returns false without changing the
-            // properties from the previous call.
+            // mark falls outside every block and the call returns false with empty parts.
             UInt16 unicode = chars[0];
 
             UnicodeCharLanguageType charLanguageType = UnicodeCharLanguageType.Unknown;
@@ -265,8 +268,7 @@ namespace Pelridex.Contacts
                 case UnicodeCharLanguageType.CJK:
                     HandleCJK();
                     break;
-                // Yi names set no properties, yet the call still returns true, so the properties
-                // keep the previous call's values.
+                // Yi names set no properties, so the call returns true with empty parts.
                 case UnicodeCharLanguageType.YiSyllables:
                     break;
                 default:
@@ -274,7 +276,7 @@ namespace Pelridex.Contacts
             }
 
             // True only means the first character fell in a known block. Some branches leave some
-            // properties unchanged from the previous call.
+            // parts empty.
             return true;
         }
 
@@ -421,7 +423,7 @@ namespace Pelridex.Contacts
         }
 
         /// <summary>
-        /// Is last 2 chars in Russian surname suffixes list?
+        /// Are the last 2 or 3 chars in Russian surname suffixes list?
         /// </summary>
         private bool IsRussianSurname(string russianSurname)
         {
@@ -430,7 +432,8 @@ namespace Pelridex.Contacts
             if (russianSurname.Length < 3)
                 return false;
 
-            return (RussianSurnameSuffixesCollection.IndexOf(russianSurname.Substring(russianSurname.Length - 2, 2)) >= 0);
+            return (RussianSurnameSuffixesCollection.IndexOf(russianSurname.Substring(russianSurname.Length - 2, 2)) >= 0
+                || RussianSurnameSuffixesCollection.IndexOf(russianSurname.Substring(russianSurname.Length - 3, 3)) >= 0);
         }
 
         private bool IsRussianAdditionalName(string additionalName)
@@ -491,7 +494,7 @@ namespace Pelridex.Contacts
                 }
 
                 // Without a patronymic, a suffix match on the second word makes it the surname,
-                // and AdditionalName is not reset here.
+                // and AdditionalName stays empty.
                 if (IsRussianSurname(middleName))
                 {
                     GivenName = firstName;
@@ -510,6 +513,9 @@ namespace Pelridex.Contacts
                     return;
                 }
 
+                // With neither a patronymic nor a surname suffix, the words are split as in a
+                // Latin name.
+                HandleBasicLatin();
             }
             else
             {

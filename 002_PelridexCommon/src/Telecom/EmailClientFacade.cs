@@ -152,14 +152,14 @@ namespace Pelridex.Common.Telecom {
 
                         string param;
                         // Gives e.g. "mailto:a@x,b@y?cc=c@z&bcc=d@w"; the shell opens whichever
-                        // program handles mailto. If there is no CC, "&bcc" comes straight after
-                        // the address with no "?" before it.
+                        // program handles mailto. If there is no CC, "?bcc" comes straight after
+                        // the address.
                         param = StringArrayToCommaText(fto);
                         if (fcc != null && fcc.Length > 0) {
                             param += "?cc=" + StringArrayToCommaText(fcc);
                         }
                         if (fbcc != null && fbcc.Length > 0) {
-                            param += "&bcc=" + StringArrayToCommaText(fbcc);
+                            param += (fcc != null && fcc.Length > 0 ? "&bcc=" : "?bcc=") + StringArrayToCommaText(fbcc);
                         }
                         param = "mailto:" + param;
 
