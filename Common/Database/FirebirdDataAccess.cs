@@ -94,9 +94,9 @@ namespace Pelridex.Common.Database
 
             // Outside a BeginTrans/CommitTrans or BeginTrans/RollbackTrans pair, transaction is
             // null and the statement runs without one.
-            using (FbCommand custCmd = new FbCommand(statement, connection, transaction))
+            using (FbCommand command = new FbCommand(statement, connection, transaction))
             {
-                return custCmd.ExecuteNonQuery();
+                return command.ExecuteNonQuery();
             }
         }
 
@@ -107,12 +107,12 @@ namespace Pelridex.Common.Database
             // The script runs on the shared connection without the current transaction. Passing
             // true to Execute enables auto-commit. The method never returns false, so failures
             // only show up as exceptions.
-            FbScript fbs = FbScript.LoadFromFile(fileName);
-            fbs.Parse();
-            FbBatchExecution fb = new FbBatchExecution(connection);
-            fb.AppendSqlStatements(fbs);
+            FbScript script = FbScript.LoadFromFile(fileName);
+            script.Parse();
+            FbBatchExecution batch = new FbBatchExecution(connection);
+            batch.AppendSqlStatements(script);
 
-            fb.Execute(true);
+            batch.Execute(true);
             return true;
         }
 
