@@ -24,8 +24,8 @@ namespace Pelridex.Common.Telecom {
 
         EmailClientType clientType;
 
-        public EmailClientFacade(EmailClientType t) {
-            clientType = t;
+        public EmailClientFacade(EmailClientType type) {
+            clientType = type;
         }
 
         /// <summary>
@@ -65,47 +65,47 @@ namespace Pelridex.Common.Telecom {
                     {
                         // Recipients are added with an empty display name, so only the address is
                         // given to MAPI.
-                        Mapi mm = new Mapi();
-                        string s;
+                        Mapi mapi = new Mapi();
+                        string address;
                         if (fto != null && fto.Length > 0) {
                             for (int i = 0; i < fto.Length; ++i) {
-                                s = fto[i].Trim();
-                                if (s.Length > 0) {
-                                    mm.AddRecip("", s, Mapi.RecipientType.MapiTO);
+                                address = fto[i].Trim();
+                                if (address.Length > 0) {
+                                    mapi.AddRecip("", address, Mapi.RecipientType.MapiTO);
                                 }
                             }
                         }
                         if (fcc != null && fcc.Length > 0) {
                             for (int i = 0; i < fcc.Length; ++i) {
-                                s = fcc[i].Trim();
-                                if (s.Length > 0) {
-                                    mm.AddRecip("", s, Mapi.RecipientType.MapiCC);
+                                address = fcc[i].Trim();
+                                if (address.Length > 0) {
+                                    mapi.AddRecip("", address, Mapi.RecipientType.MapiCC);
                                 }
                             }
                         }
                         if (fbcc != null && fbcc.Length > 0) {
                             for (int i = 0; i < fbcc.Length; ++i) {
-                                s = fbcc[i].Trim();
-                                if (s.Length > 0) {
-                                    mm.AddRecip("", s, Mapi.RecipientType.MapiBCC);
+                                address = fbcc[i].Trim();
+                                if (address.Length > 0) {
+                                    mapi.AddRecip("", address, Mapi.RecipientType.MapiBCC);
                                 }
                             }
                         }
                         if (atts != null && atts.Length > 0) {
                             for (int i = 0; i < atts.Length; ++i)
-                                mm.Attach(atts[i]);
+                                mapi.Attach(atts[i]);
                         }
 
                         // The false argument is passed through to Mapi.Send; its meaning depends
                         // on that class.
-                        mm.Send(fsub, fbody, false);
+                        mapi.Send(fsub, fbody, false);
                     }
                     break;
 
                 case EmailClientType.Outlook: {
-                        OutlookMail ml = new OutlookMail();
+                        OutlookMail outlookMail = new OutlookMail();
 
-                        MailItem mail = ml.CreateNewMail(fto, fcc, fbcc);
+                        MailItem mail = outlookMail.CreateNewMail(fto, fcc, fbcc);
                         // Unlike OutlookMail.MailAddContent, subject and body here replace what is
                         // on the item, and EmailAtOnce is not used.
                         mail.Subject = fsub;
@@ -179,14 +179,14 @@ namespace Pelridex.Common.Telecom {
         /// </summary>
         public bool SendMail(StringCollection fto, StringCollection fcc, StringCollection fbcc, string fsub, string fbody, StringCollection atts) {
 
-            string[] toArrary = null;
+            string[] toArray = null;
             string[] ccArray = null;
             string[] bccArray = null;
             string[] attArray = null;
 
             if (fto != null) {
-                toArrary = new string[fto.Count];
-                fto.CopyTo(toArrary, 0);
+                toArray = new string[fto.Count];
+                fto.CopyTo(toArray, 0);
             }
             if (fcc != null) {
                 ccArray = new string[fcc.Count];
@@ -200,7 +200,7 @@ namespace Pelridex.Common.Telecom {
                 attArray = new string[atts.Count];
                 atts.CopyTo(attArray, 0);
             }
-            return SendMail(toArrary, ccArray, bccArray, fsub, fbody, attArray);
+            return SendMail(toArray, ccArray, bccArray, fsub, fbody, attArray);
         }
 
         /// <summary>
@@ -224,23 +224,23 @@ namespace Pelridex.Common.Telecom {
             get {
 
                 try {
-                    OutlookMail ol = new OutlookMail();
-                    MailItem ml;
+                    OutlookMail outlookMail = new OutlookMail();
+                    MailItem mail;
                     // Reads the open inspector's item if there is one, or else makes a new blank
                     // mail.
-                    if (ol.OutlookApp.ActiveInspector() == null || ol.OutlookApp.ActiveInspector().CurrentItem == null) {
-                        ml = ol.CreateNewMail("", "", "");
+                    if (outlookMail.OutlookApp.ActiveInspector() == null || outlookMail.OutlookApp.ActiveInspector().CurrentItem == null) {
+                        mail = outlookMail.CreateNewMail("", "", "");
                     } else {
 
                         // The "as" cast gives null if the open item is not a mail, and the Display
                         // call that follows then throws.
-                        ml = ol.OutlookApp.ActiveInspector().CurrentItem as MailItem;
+                        mail = outlookMail.OutlookApp.ActiveInspector().CurrentItem as MailItem;
                     }
 
                     // Every error, even a null item, comes out as one ApplicationException, and
                     // the original exception is not kept.
-                    ml.Display(null);
-                    return ml;
+                    mail.Display(null);
+                    return mail;
                 } catch (System.Exception) {
                     throw new ApplicationException("No current mail item is available. Please create an Email item.");
                 }
