@@ -33,9 +33,9 @@ namespace Pelridex.Contacts.Sync
             {
                 // Each name gets its own line, so an empty list yields an empty string, not null.
                 StringBuilder sb = new StringBuilder(500);
-                foreach (var c in this.agentOfApplyChanges.NamesOfAddedContacts)
+                foreach (var name in this.agentOfApplyChanges.NamesOfAddedContacts)
                 {
-                    sb.AppendLine(c);
+                    sb.AppendLine(name);
                 }
 
                 return sb.ToString();
@@ -48,11 +48,11 @@ namespace Pelridex.Contacts.Sync
             // the exception reaches the caller.
             agentOfApplyChanges.Proceed(XElement.Parse(xml));
             StringBuilder sb = new StringBuilder(500);
-            foreach (var p in agentOfApplyChanges.IdMap)
+            foreach (var pair in agentOfApplyChanges.IdMap)
             {
                 // Each line maps one id pair, value first and key second, joined by "="; a caller
                 // parsing this output depends on that order.
-                sb.AppendLine(p.Value.ToString() + "=" + p.Key.ToString());
+                sb.AppendLine(pair.Value.ToString() + "=" + pair.Key.ToString());
             }
 
             return sb.ToString();
@@ -74,9 +74,9 @@ namespace Pelridex.Contacts.Sync
             get
             {
                 StringBuilder sb = new StringBuilder(500);
-                foreach (var c in this.agentOfApplyChanges.NamesOfDeletedContacts)
+                foreach (var name in this.agentOfApplyChanges.NamesOfDeletedContacts)
                 {
-                    sb.AppendLine(c);
+                    sb.AppendLine(name);
                 }
 
                 return sb.ToString();
@@ -94,9 +94,9 @@ namespace Pelridex.Contacts.Sync
             get
             {
                 StringBuilder sb = new StringBuilder(500);
-                foreach (var c in this.agentOfApplyChanges.ErrorMessages)
+                foreach (var message in this.agentOfApplyChanges.ErrorMessages)
                 {
-                    sb.AppendLine(c);
+                    sb.AppendLine(message);
                 }
 
                 return sb.ToString();
@@ -128,9 +128,9 @@ namespace Pelridex.Contacts.Sync
             get
             {
                 StringBuilder sb = new StringBuilder(500);
-                foreach (var c in this.agentOfApplyChanges.NamesOfUpdatedContacts)
+                foreach (var name in this.agentOfApplyChanges.NamesOfUpdatedContacts)
                 {
-                    sb.AppendLine(c);
+                    sb.AppendLine(name);
                 }
 
                 return sb.ToString();
