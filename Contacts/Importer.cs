@@ -221,15 +221,15 @@ namespace Pelridex.Contacts
 
             foreach (XmlToContact.ContactAndCategories item in contactAndCategoriesList)
             {
-                long addO = 0;
+                long contactId = 0;
                 bool isCompany = false;
-                foreach (var component in contactList)
+                foreach (var contact in contactList)
                 {
-                    if (component.IsCompany)
+                    if (contact.IsCompany)
                     {
-                        if (component.FullName == item.ContactName.FullName)
+                        if (contact.FullName == item.ContactName.FullName)
                         {
-                            addO = component.Id;
+                            contactId = contact.Id;
                             isCompany = true;
                             break;
                         }
@@ -240,7 +240,7 @@ namespace Pelridex.Contacts
 
                     // Non-company entries are cast to Person with "as". Any non-company contact
                     // that is not a Person gives null here and throws on the next line.
-                    var person = component as Person;
+                    var person = contact as Person;
                     // People are matched on full name plus surname, given and middle name.
                     // Companies are matched on full name alone. The first match in contactList
                     // wins, so two contacts with identical names both take the first one's id.
@@ -249,36 +249,36 @@ namespace Pelridex.Contacts
                         && person.GivenName == item.ContactName.GivenName
                         && person.MiddleName == item.ContactName.MiddleName)
                     {
-                        addO = person.Id;
+                        contactId = person.Id;
                         isCompany = false;
                         break;
                     }
                 }
 
-                // addO stays 0 when no saved contact matches the name, for example when the save
-                // failed or the contact is absent from contactList. Only a positive id reaches
+                // contactId stays 0 when no saved contact matches the name, for example when the
+                // save failed or the contact is absent from contactList. Only a positive id reaches
                 // UpdateCategoriesOfContact.
-                if (addO > 0) //Only contacts added to database get their categories updated. Unusual otherwise, for example, if duplication of contact names found.
+                if (contactId > 0) //Only contacts added to database get their categories updated. Unusual otherwise, for example, if duplication of contact names found.
                 {
                     IList<long> categoryIdList = new List<long>();
-                    foreach (var cp in item.CategoryPaths)
+                    foreach (var categoryPath in item.CategoryPaths)
                     {
                         long categoryId;
                         if (isCompany)
                         {
                             // Paths missing from the dictionary are skipped. A contact whose paths
                             // all miss is updated with an empty list.
-                            if (companyCategoryDictionary.TryGetValue(cp, out categoryId))
+                            if (companyCategoryDictionary.TryGetValue(categoryPath, out categoryId))
                                 categoryIdList.Add(categoryId);
                         }
                         else
                         {
-                            if (personCategoryDictionary.TryGetValue(cp, out categoryId))
+                            if (personCategoryDictionary.TryGetValue(categoryPath, out categoryId))
                                 categoryIdList.Add(categoryId);
                         }
                     }
 
-                    contactsStorage.UpdateCategoriesOfContact(addO, categoryIdList);
+                    contactsStorage.UpdateCategoriesOfContact(contactId, categoryIdList);
                 }
             }
 
