@@ -41,7 +41,7 @@ namespace Pelridex.Contacts.WinComponents
 
 				for (int i = index + 1; i < verticalControlList.Count; i++)
 				{
-					T t = verticalControlList[i] as T;
+					T t = verticalControlList[i];
 					t.Top += offset;
 				}
 
@@ -61,7 +61,7 @@ namespace Pelridex.Contacts.WinComponents
 			int top;
 			if (verticalControlList.Count > 0)
 			{
-				Control lastControl = verticalControlList[verticalControlList.Count - 1] as Control;
+				Control lastControl = verticalControlList[verticalControlList.Count - 1];
 				top = lastControl.Top + lastControl.Height;
 			}
 			else
@@ -107,7 +107,7 @@ namespace Pelridex.Contacts.WinComponents
 				int top;
 				if (verticalControlList.Count > 0)
 				{
-					T o = verticalControlList[index] as T;
+					T o = verticalControlList[index];
 					top = o.Top;
 				}
 				else
@@ -159,7 +159,7 @@ namespace Pelridex.Contacts.WinComponents
 				int top;
 				if (verticalControlList.Count > 0)
 				{
-					Control c = verticalControlList[verticalControlList.Count - 1] as Control;
+					Control c = verticalControlList[verticalControlList.Count - 1];
 					top = c.Top + c.Height;
 				}
 				else
@@ -194,8 +194,8 @@ namespace Pelridex.Contacts.WinComponents
 			int index = verticalControlList.IndexOf(ActiveControl);
 			if (index > 0)
 			{
-				T t = ActiveControl as T;
-				T p = verticalControlList[index - 1] as T;
+				T t = ActiveControl;
+				T p = verticalControlList[index - 1];
 				t.Top = p.Top;
 				t.TabIndex -= 1;
 				p.Top = t.Top + t.Height;
@@ -231,8 +231,8 @@ namespace Pelridex.Contacts.WinComponents
 			int index = verticalControlList.IndexOf(ActiveControl);
 			if (index < verticalControlList.Count - 1)
 			{
-				T t = ActiveControl as T;
-				T n = verticalControlList[index + 1] as T;
+				T t = ActiveControl;
+				T n = verticalControlList[index + 1];
 				n.Top = t.Top;
 				n.TabIndex -= 1;
 				t.Top = n.Top + n.Height;
