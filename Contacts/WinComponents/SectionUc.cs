@@ -64,10 +64,10 @@ namespace Pelridex.Contacts.WinComponents
                     }
                     break;
                 case OrderedListChangedType.ItemMoved:
-                    FieldUC fieldUc2 = fieldsUc.GetOrderedControl(e.NewIndex);
+                    FieldUC movedFieldUc = fieldsUc.GetOrderedControl(e.NewIndex);
                     // Moves the underlying Field to the same index so that the model's field order
                     // follows the on-screen order after a drag.
-                    fieldUc2.Model.MoveTo(e.NewIndex);
+                    movedFieldUc.Model.MoveTo(e.NewIndex);
                     break;
                 case OrderedListChangedType.Reset:
                     break;
