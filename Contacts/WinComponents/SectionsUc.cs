@@ -11,10 +11,10 @@ namespace Pelridex.Contacts.WinComponents
 		public SectionsUc(IFieldSettings fieldSettings)
 		{
 			this.fieldSettings = fieldSettings;
-			this.ListChanged += (NewSectionsUc_ListChanged);
+			this.ListChanged += (SectionsUc_ListChanged);
 		}
 
-		void NewSectionsUc_ListChanged(object sender, OrderedListChangedEventArgs e)
+		void SectionsUc_ListChanged(object sender, OrderedListChangedEventArgs e)
 		{
 			switch (e.ListChangedType)
 			{
@@ -55,19 +55,19 @@ namespace Pelridex.Contacts.WinComponents
 
 		private void sectionUc_SizeChanged(object sender, EventArgs e)
 		{
-			SectionUc u = sender as SectionUc;
-			int index = this.IndexOf(u);
+			SectionUc sectionUc = sender as SectionUc;
+			int index = this.IndexOf(sectionUc);
 			if (index == this.OrderedControlCount - 1)
 			{
-				this.Height = u.Top + u.Height;
+				this.Height = sectionUc.Top + sectionUc.Height;
 				return;
 			}
 			else
 			{
-				SectionUc n = this.GetOrderedControl(index + 1);
-				int nt = n.Top;
-				int bottom = u.Top + u.Height;
-				int offset = bottom - nt;
+				SectionUc nextSectionUc = this.GetOrderedControl(index + 1);
+				int nextTop = nextSectionUc.Top;
+				int bottom = sectionUc.Top + sectionUc.Height;
+				int offset = bottom - nextTop;
 				this.Height += offset;
 				for (int i = index + 1; i < this.OrderedControlCount; i++)
 				{
@@ -270,8 +270,7 @@ namespace Pelridex.Contacts.WinComponents
 				ListUc<FieldUC> childControls = c.ActiveControl as ListUc<FieldUC>;
 				if (childControls != null)
 				{
-					FieldUC fieldUC = childControls.ActiveControl;
-					return fieldUC;
+					return childControls.ActiveControl;
 				}
 				return null;
 			}
@@ -284,8 +283,7 @@ namespace Pelridex.Contacts.WinComponents
 			{
 				if (ActiveControl != null)
 				{
-					SectionUc c = ActiveControl as SectionUc;
-					return c;
+					return ActiveControl;
 				}
 
 				return null;
