@@ -148,14 +148,14 @@ namespace Pelridex.Contacts.WinComponents
 		{
 			contactsWithoutEmail = new StringBuilder();
 			emailAddressesList = new List<string>();
-			string s;
+			string emailAddress;
 			// Each address is formatted as Name<address>. Contacts without an address are listed
 			// one per line in the second output instead.
 			foreach (var item in contactListUC.SelectedContactItems)
 			{
-				s = this.contactsSearch.GetEmailAddressOfContact(item.Id);
-				if (!String.IsNullOrEmpty(s))
-					emailAddressesList.Add(item.Name + "<" + s + ">");
+				emailAddress = this.contactsSearch.GetEmailAddressOfContact(item.Id);
+				if (!String.IsNullOrEmpty(emailAddress))
+					emailAddressesList.Add(item.Name + "<" + emailAddress + ">");
 				else
 					contactsWithoutEmail.AppendLine(item.Name);
 			}
@@ -165,11 +165,11 @@ namespace Pelridex.Contacts.WinComponents
 		void ProvideEmailAddresses(object sender, EmailAddressListEventArgs emailAddressArgs)
 		{
 			StringBuilder contactsWithoutEmail;
-			List<string> l;
-			GetEmailAddressesAndMessageForSelectedContacts(out l, out contactsWithoutEmail);
+			List<string> emailAddresses;
+			GetEmailAddressesAndMessageForSelectedContacts(out emailAddresses, out contactsWithoutEmail);
 			// The hint lists the names of selected contacts that have no e-mail address, and is
 			// empty when all of them have one.
-			emailAddressArgs.EmailAddressList = l;
+			emailAddressArgs.EmailAddressList = emailAddresses;
 			emailAddressArgs.Hint = contactsWithoutEmail.ToString();
 		}
 
@@ -183,12 +183,12 @@ namespace Pelridex.Contacts.WinComponents
 			// the TextChanged handler would run a name search on a text like "Category: ...".
 			quickSearchType = QuickSearchType.Category;
 			searchTextBox.TextBox.Text = "Category: " + categoriesComboBox.Text;
-			var ls = this.contactsSearch.SearchByCategories(e.Ids);
-			RefreshWithContactListItems(ls);
+			var items = this.contactsSearch.SearchByCategories(e.Ids);
+			RefreshWithContactListItems(items);
 			// Large result sets are written to the trace together with the search label.
-			if (ls.Count > 10)
+			if (items.Count > 10)
 			{
-				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + ls.Count);
+				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + items.Count);
 			}
 		}
 
@@ -418,11 +418,11 @@ namespace Pelridex.Contacts.WinComponents
 		{
 			quickSearchType = QuickSearchType.Category;
 			searchTextBox.TextBox.Text = categoriesComboBox.Text;
-			var ls = this.contactsSearch.SearchByCategory(e.Id);
-			RefreshWithContactListItems(ls);
-			if (ls.Count > 10)
+			var items = this.contactsSearch.SearchByCategory(e.Id);
+			RefreshWithContactListItems(items);
+			if (items.Count > 10)
 			{
-				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + ls.Count);
+				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + items.Count);
 			}
 		}
 
@@ -457,33 +457,33 @@ namespace Pelridex.Contacts.WinComponents
 		}
 		private void QuickSearchByInitial(string text)
 		{
-			IList<ContactListItem> ls;
+			IList<ContactListItem> items;
 			if (isCompany)
-				ls = this.contactsSearch.SearchCompaniesByInitial(text);
+				items = this.contactsSearch.SearchCompaniesByInitial(text);
 			else
-				ls = this.contactsSearch.SearchPeopleByInitial(text);
+				items = this.contactsSearch.SearchPeopleByInitial(text);
 
-			RefreshWithContactListItems(ls);
+			RefreshWithContactListItems(items);
 
-			if (ls.Count > 10)
+			if (items.Count > 10)
 			{
-				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + ls.Count);
+				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + items.Count);
 			}
 		}
 
 		public void ListAllContacts()
 		{
-			IList<ContactListItem> ls;
+			IList<ContactListItem> items;
 			if (isCompany)
-				ls = this.contactsSearch.SearchAllCompanies();
+				items = this.contactsSearch.SearchAllCompanies();
 			else
-				ls = this.contactsSearch.SearchAllPeople();
+				items = this.contactsSearch.SearchAllPeople();
 
-			this.contactListUC.RefreshWithContactListItems(ls);
+			this.contactListUC.RefreshWithContactListItems(items);
 
-			if (ls.Count > 10)
+			if (items.Count > 10)
 			{
-				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + ls.Count);
+				Trace.WriteLine(searchTextBox.TextBox.Text + ": " + items.Count);
 			}
 
 		}
