@@ -256,7 +256,7 @@ namespace Pelridex.Contacts.WinComponents
 
 			#region Referenced events in UserControls
 
-			this.contactListUC.ItemDoubleClicked += new EventHandler<ContactListItemEventArgs>(contactListUserControl1_ItemDoubleClick);
+			this.contactListUC.ItemDoubleClicked += new EventHandler<ContactListItemEventArgs>(contactListUC_ItemDoubleClicked);
 			this.contactListUC.RemovingItem += new EventHandler<DeleteContactListItemEventArgs>(contactListUC_RemovingItem);
 			this.contactListUC.Enter += new EventHandler(contactListUC_Enter);
 
@@ -488,7 +488,7 @@ namespace Pelridex.Contacts.WinComponents
 
 		}
 
-		private void contactListUserControl1_ItemDoubleClick(object sender, ContactListItemEventArgs e)
+		private void contactListUC_ItemDoubleClicked(object sender, ContactListItemEventArgs e)
 		{
 			SaveCurrentAndShowContact(e.Item.Id);
 
@@ -548,7 +548,7 @@ namespace Pelridex.Contacts.WinComponents
 		/// </summary>
 		private StringCollection GetPhotoCollection(Contact contact)
 		{
-			StringCollection sc = new StringCollection();
+			StringCollection photos = new StringCollection();
 			foreach (var s in contact.Sections)
 			{
 				for (int i = 0; i < s.Fields.Count; i++)
@@ -556,11 +556,11 @@ namespace Pelridex.Contacts.WinComponents
 					var f = s.Fields[i];
 					if (this.fieldSettings.GetFieldActionType(f.Name) == FieldActionType.Image)
 						if (!String.IsNullOrEmpty(f.Value))
-							sc.Add(f.Value);
+							photos.Add(f.Value);
 				}
 			}
 
-			return sc;
+			return photos;
 		}
 
 
@@ -1019,7 +1019,7 @@ namespace Pelridex.Contacts.WinComponents
 					// Only the first nine predefined sections get a shortcut, Ctrl+1 to Ctrl+9.
 					// For example, i = 0 gives Keys.D1 (Ctrl+1) and i = 8 gives Keys.D9 (Ctrl+9).
 					// The tenth section onward has no shortcut key.
-					item.ShortcutKeys = Keys.Control | (Keys)(Keys.D1 + i);
+					item.ShortcutKeys = Keys.Control | (Keys.D1 + i);
 				}
 				// Added after its shortcut is set: Mono only registers the shortcut of an item
 				// that has one when it joins the menu.
@@ -1035,15 +1035,15 @@ namespace Pelridex.Contacts.WinComponents
 			// The clicked item's text is the section name, and it is used both as the title of the
 			// new section and as the key for its predefined fields.
 			string text = (sender as ToolStripItem).Text;
-			Section s = new Section(text);
-			StringCollection sc = this.settings.GetFieldsOfPredefinedSection(text);
-			foreach (var item in sc)
+			Section section = new Section(text);
+			StringCollection fieldNames = this.settings.GetFieldsOfPredefinedSection(text);
+			foreach (var item in fieldNames)
 			{
 				// Predefined fields start with empty values.
-				s.AddField(item, String.Empty);
+				section.AddField(item, String.Empty);
 			}
 
-			this.contactUC.InsertSection(s);
+			this.contactUC.InsertSection(section);
 
 		}
 
@@ -1153,10 +1153,10 @@ namespace Pelridex.Contacts.WinComponents
 			{
 				// The existing relationship tags are passed in as the starting value, and null
 				// again means cancel.
-				string s = this.formFactory.SelectRelationshipOfContact(this.contactUC.Contact.FullName, c.Name, c.RelationshipTags);
-				if (s != null)
+				string rel = this.formFactory.SelectRelationshipOfContact(this.contactUC.Contact.FullName, c.Name, c.RelationshipTags);
+				if (rel != null)
 				{
-					this.contactUC.EditCurrentLinkedContact(s);
+					this.contactUC.EditCurrentLinkedContact(rel);
 				}
 			}
 
@@ -1167,10 +1167,10 @@ namespace Pelridex.Contacts.WinComponents
 			var c = this.contactUC.CurrentLinkedCompany;
 			if (c != null)
 			{
-				string s = this.formFactory.SelectRelationshipOfContact(this.contactUC.Contact.FullName, c.Name, c.RelationshipTags);
-				if (s != null)
+				string rel = this.formFactory.SelectRelationshipOfContact(this.contactUC.Contact.FullName, c.Name, c.RelationshipTags);
+				if (rel != null)
 				{
-					this.contactUC.EditCurrentLinkedCompany(s);
+					this.contactUC.EditCurrentLinkedCompany(rel);
 				}
 			}
 		}
@@ -1180,11 +1180,11 @@ namespace Pelridex.Contacts.WinComponents
 			var a = this.contactUC.CurrentLinkedAssociated;
 			if (a != null)
 			{
-				string s = this.formFactory.SelectRelationshipOfContact(a.Name, this.contactUC.Contact.FullName,
+				string rel = this.formFactory.SelectRelationshipOfContact(a.Name, this.contactUC.Contact.FullName,
 					a.RelationshipTags);
-				if (s != null)
+				if (rel != null)
 				{
-					this.contactUC.EditCurrentLinkedAssociated(s);
+					this.contactUC.EditCurrentLinkedAssociated(rel);
 				}
 			}
 
