@@ -42,14 +42,14 @@ namespace Pelridex.Contacts
         /// <summary>
         /// Do update and delete, based on the comparison between previous Contact model and the proceeding Contact model. 
         /// </summary>
-        /// <param name="contact1">Previous Contanct in the GUI; null if the intended contact doesn't exist</param>
-        /// <param name="contact2">Proceeding GUI model</param>
-        public void Proceed(Contact contact1, Contact contact2)
+        /// <param name="originalContact">Previous Contanct in the GUI; null if the intended contact doesn't exist</param>
+        /// <param name="modifiedContact">Proceeding GUI model</param>
+        public void Proceed(Contact originalContact, Contact modifiedContact)
         {
             // Both contacts are kept for the whole run so that the protected lookup helpers and
             // the relationship pass can read them.
-            OriginalContact = contact1;
-            ModifiedContact = contact2;
+            OriginalContact = originalContact;
+            ModifiedContact = modifiedContact;
 
             // This runs first because a new contact only gets its storage id here, and the
             // associated relationships later use ContactId.
@@ -60,17 +60,17 @@ namespace Pelridex.Contacts
             RemoveEmptySectionsOfContact();
 
             // Each edited section is matched to an original one by Id. Any section with no match,
-            // including every section when contact1 is null, is handled as new.
-            for (int i = 0; i < contact2.Sections.Count; i++)
+            // including every section when originalContact is null, is handled as new.
+            for (int i = 0; i < modifiedContact.Sections.Count; i++)
             {
                 bool found = false;
-                if (contact1 != null)
+                if (originalContact != null)
                 {
-                    for (int j = 0; j < contact1.Sections.Count; j++)
+                    for (int j = 0; j < originalContact.Sections.Count; j++)
                     {
                         // This returns false only when the Ids differ, so the first section with
                         // the same Id is taken as the match.
-                        if (CompareAndUpdateSection(contact1.Sections[j], contact2.Sections[i]))
+                        if (CompareAndUpdateSection(originalContact.Sections[j], modifiedContact.Sections[i]))
                         {
                             found = true;
                             break;
@@ -80,7 +80,7 @@ namespace Pelridex.Contacts
 
                 if (!found) //New section
                 {
-                    CompareAndUpdateSection(null, contact2.Sections[i]);
+                    CompareAndUpdateSection(null, modifiedContact.Sections[i]);
                 }
             }
 
@@ -244,19 +244,19 @@ namespace Pelridex.Contacts
         /// <summary>
         /// If there's matach, update the origin one with the new one.
         /// </summary>
-        /// <param name="s1">In store and in the Contact instance fetched from storage already. If null, s2 is a new section.</param>
-        /// <param name="s2">In GUI</param>
+        /// <param name="originalSection">In store and in the Contact instance fetched from storage already. If null, modifiedSection is a new section.</param>
+        /// <param name="modifiedSection">In GUI</param>
         /// <returns></returns>
-        private bool CompareAndUpdateSection(Section s1, Section s2)
+        private bool CompareAndUpdateSection(Section originalSection, Section modifiedSection)
         {
             UpdateType updateType = UpdateType.None;
-            if (s1 != null && s1.Id != s2.Id)
+            if (originalSection != null && originalSection.Id != modifiedSection.Id)
                 return false;
 
-            bool isNew = s2.Id == 0;
+            bool isNew = modifiedSection.Id == 0;
             if (isNew)
             {
-                if (IsEmptySection(s2))//user may just delete the original one and then leave the other new one an empty one, so it should be stored.
+                if (IsEmptySection(modifiedSection))//user may just delete the original one and then leave the other new one an empty one, so it should be stored.
                 {
                     updateType = UpdateType.None;
                 }
@@ -267,12 +267,12 @@ namespace Pelridex.Contacts
             }
             else
             {
-                if (IsEmptySection(s2))
+                if (IsEmptySection(modifiedSection))
                 {
                     updateType = UpdateType.Delete;
                 }
-                else if (s1.Name != s2.Name || s1.Memo != s2.Memo ||
-                    s1.Order != s2.Order)
+                else if (originalSection.Name != modifiedSection.Name || originalSection.Memo != modifiedSection.Memo ||
+                    originalSection.Order != modifiedSection.Order)
                 {
                     updateType = UpdateType.Update;
                 }
@@ -284,10 +284,10 @@ namespace Pelridex.Contacts
 
             // This is set before ProceedSection, which may replace it with the id of a newly added
             // section.
-            currentSectionId = s2.Id;
+            currentSectionId = modifiedSection.Id;
             if (updateType != UpdateType.None)
             {
-                this.ProceedSection(s2, updateType);
+                this.ProceedSection(modifiedSection, updateType);
             }
 
             // Fields of a deleted section are not handled one by one.
@@ -295,17 +295,17 @@ namespace Pelridex.Contacts
             {
                 // Empty fields are deleted and detached first, so the backward loop only sees
                 // fields that have content.
-                RemoveEmptyFielsOfSection(s2);
+                RemoveEmptyFielsOfSection(modifiedSection);
                 // The loop runs backwards because ProceedField can detach a field, which would
                 // shift the later indexes.
-                for (int i = s2.Fields.Count - 1; i >= 0; i--)
+                for (int i = modifiedSection.Fields.Count - 1; i >= 0; i--)
                 {
                     bool foundField = false;
-                    if (s1 != null)
+                    if (originalSection != null)
                     {
-                        for (int j = s1.Fields.Count - 1; j >= 0; j--)
+                        for (int j = originalSection.Fields.Count - 1; j >= 0; j--)
                         {
-                            if (CompareAndUpdateField(s1.Fields[j], s2.Fields[i]))
+                            if (CompareAndUpdateField(originalSection.Fields[j], modifiedSection.Fields[i]))
                             {
                                 foundField = true;
                                 break;
@@ -315,7 +315,7 @@ namespace Pelridex.Contacts
 
                     if (!foundField)
                     {
-                        CompareAndUpdateField(null, s2.Fields[i]);
+                        CompareAndUpdateField(null, modifiedSection.Fields[i]);
                     }
                 }
             }
