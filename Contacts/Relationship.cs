@@ -64,8 +64,7 @@ namespace Pelridex.Contacts
             if (obj == null)
                 return base.Equals(obj);
 
-            Relationship r2 = obj as Relationship;
-            return this.Equals(r2);
+            return this.Equals(obj as Relationship);
         }
 
 
@@ -198,8 +197,7 @@ namespace Pelridex.Contacts
             if (idx < 0)
                 return false;
 
-            var r = Items[idx];
-            r.RelationshipTags = newRelationshipName;
+            Items[idx].RelationshipTags = newRelationshipName;
 
             return true;
         }
