@@ -35,11 +35,11 @@ namespace Pelridex.Contacts
         /// </summary>
         /// <param name="contacts"></param>
         /// <param name="fullySharedCategories">Categories that every contact are belonged as one of the elements</param>
-        /// <param name="partiallySharedContacts">Categoried that ANY contacts are belonged as one of the elements</param>
+        /// <param name="partiallySharedCategories">Categoried that ANY contacts are belonged as one of the elements</param>
         void GetCategoriesOfContacts(
                 IList<long> contacts,
                 out IList<long> fullySharedCategories,
-                out IList<long> partiallySharedContacts);
+                out IList<long> partiallySharedCategories);
         /// <summary>
         /// Update the categories of a contact. Unsigned categories will be deleted, while new assigned categories will be added.
         /// </summary>
