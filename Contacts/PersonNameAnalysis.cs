@@ -345,8 +345,8 @@ namespace Pelridex.Contacts
                     chineseSurnamesCollection = new StringCollection();
                     // Resources are split on Environment.NewLine, so entries are found only if the
                     // resource text uses the platform's line ending.
-                    var surnameSimplifiedArray = (string[])(Resources.surnamesSimplified.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
-                    var surnameTraditionalArray = (string[])(Resources.surnamesTraditional.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+                    var surnameSimplifiedArray = Resources.surnamesSimplified.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                    var surnameTraditionalArray = Resources.surnamesTraditional.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                     chineseSurnamesCollection.AddRange(surnameSimplifiedArray);
                     chineseSurnamesCollection.AddRange(surnameTraditionalArray);
                 }
@@ -362,8 +362,7 @@ namespace Pelridex.Contacts
                 if (japaneseSurnamesCollection == null)
                 {
                     japaneseSurnamesCollection = new StringCollection();
-                    var surnameJapaneseArray = (string[])(Resources.JapaneseSurnames.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
-                    japaneseSurnamesCollection.AddRange(surnameJapaneseArray);
+                    japaneseSurnamesCollection.AddRange(Resources.JapaneseSurnames.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 return japaneseSurnamesCollection;
