@@ -314,8 +314,8 @@ namespace Pelridex.Contacts
             // The greedy MiddleNames group lets LastName take the text after the last run of
             // whitespace. With "A B C D", the middle part is "B C". Without at least one
             // whitespace the match fails and the else branch stores the whole name in both fields.
-            Regex regexBasicLatin = new Regex(@"(?<FirstName>\w*\-?\w*)\s*(?<MiddleNames>.*)\s+(?<LastName>\w*\-?\w*)", RegexOptions.IgnoreCase);
-            Match m = regexBasicLatin.Match(FullName);
+            Regex regexArabic = new Regex(@"(?<FirstName>\w*\-?\w*)\s*(?<MiddleNames>.*)\s+(?<LastName>\w*\-?\w*)", RegexOptions.IgnoreCase);
+            Match m = regexArabic.Match(FullName);
             if (m.Success)
             {
                 GivenName = m.Groups["FirstName"].Value;
@@ -386,8 +386,7 @@ namespace Pelridex.Contacts
                 // never split as a three-character surname.
                 if (FullName.Length >= 4)
                 {
-                    string s1 = FullName.Substring(0, 2);
-                    index = JapaneseSurnamesCollection.IndexOf(s1);
+                    index = JapaneseSurnamesCollection.IndexOf(FullName.Substring(0, 2));
                     if (index >= 0) //Japanese surnames match 2 Chars
                     {
                         Surname = FullName.Substring(0, 2);
@@ -395,11 +394,11 @@ namespace Pelridex.Contacts
                     }
                     else
                     {
-                        string s2 = FullName.Substring(0, 3);
-                        index = JapaneseSurnamesCollection.IndexOf(s2);
+                        string first3Chars = FullName.Substring(0, 3);
+                        index = JapaneseSurnamesCollection.IndexOf(first3Chars);
                         if (index >= 0) //Japanese surnames match 3 Chars
                         {
-                            Surname = s2;
+                            Surname = first3Chars;
                             GivenName = FullName.Substring(3, FullName.Length - 3);
                         }
                         else //Japanese surnames does not match either 2 or 3 Chars. Treat as 1 Char
