@@ -162,7 +162,7 @@ namespace Pelridex.Contacts.WinComponents
             // Associated shares the contact handler, so double-clicks here report IsCompany false.
             this.AssociatedUc.ItemDoubleClicked += LinkedContactDoubleClick;
 
-            this.tabControl1.SelectedIndexChanged += tabControl1_TabIndexChanged;
+            this.tabControl1.SelectedIndexChanged += tabControl1_SelectedIndexChanged;
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Pelridex.Contacts.WinComponents
         /// Associated. It stays with the page when HideContactsTab removes one. Default also takes
         /// -1, when no tab is selected.
         /// </summary>
-        void tabControl1_TabIndexChanged(object sender, EventArgs e)
+        void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             switch (this.tabControl1.SelectedTab == null ? -1 : this.tabControl1.SelectedTab.TabIndex)
             {
@@ -237,9 +237,9 @@ namespace Pelridex.Contacts.WinComponents
         void sectionsUc_FieldEnter(object sender, EventArgs e)
         {
             var aFieldUc = sectionsUc.ActiveFieldUc;
-            var fn = aFieldUc.FieldName;
-            string fv = aFieldUc.FieldValue;
-            var aFieldSettings = this.fieldSettings.GetFieldProperties(fn);
+            var fieldName = aFieldUc.FieldName;
+            string fieldValue = aFieldUc.FieldValue;
+            var aFieldSettings = this.fieldSettings.GetFieldProperties(fieldName);
             if (aFieldSettings.FieldAction == FieldActionType.Map)
             {
                 var addressEventArgs = this.sectionsUc.ActiveSectionUc.GetAddress();
@@ -247,7 +247,7 @@ namespace Pelridex.Contacts.WinComponents
                     EventsHelper.Fire(AddressActionSelected, this, addressEventArgs);
             }
 
-            EventsHelper.Fire(FieldActionSelected, this, new FieldActionEventArgs(fn, fv, aFieldSettings.FieldAction));
+            EventsHelper.Fire(FieldActionSelected, this, new FieldActionEventArgs(fieldName, fieldValue, aFieldSettings.FieldAction));
         }
 
         protected SplitContainer SplitContainer1
@@ -434,9 +434,9 @@ namespace Pelridex.Contacts.WinComponents
         public void AddLinkedCompany(long otherId, string otherName, string relationshipTags)
         {
             var link = new Relationship(otherId, otherName, relationshipTags);
-            int oc = this.Contact.Companies.Count;
+            int oldCount = this.Contact.Companies.Count;
             this.Contact.Companies.Add(link);
-            if (this.Contact.Companies.Count > oc)
+            if (this.Contact.Companies.Count > oldCount)
             {
                 this.CompaniesUc.AddContactListItem(link);
                 UpdateCompaniesTabTitle();
@@ -455,9 +455,9 @@ namespace Pelridex.Contacts.WinComponents
         {
             Person aPerson = this.Contact as Person;
             Relationship link = new Relationship(otherId, otherName, relationshipTags);
-            int oc = aPerson.Contacts.Count;
+            int oldCount = aPerson.Contacts.Count;
             aPerson.Contacts.Add(link);
-            if (aPerson.Contacts.Count > oc)
+            if (aPerson.Contacts.Count > oldCount)
             {
                 this.ContactsUc.AddContactListItem(link);
                 UpdateContactsTabTitle();
@@ -530,8 +530,8 @@ namespace Pelridex.Contacts.WinComponents
         public void EditLinkedCompany(long otherId, string oldRelationshipTags, string newRelationshipTags)
         {
             var oldRelationship = new Relationship(otherId, oldRelationshipTags);
-            int m = this.Contact.Companies.IndexOf(oldRelationship);
-            this.Contact.Companies[m].RelationshipTags = newRelationshipTags;
+            int index = this.Contact.Companies.IndexOf(oldRelationship);
+            this.Contact.Companies[index].RelationshipTags = newRelationshipTags;
             this.CompaniesUc.RefreshUI();
 
             companiesModified = true;
@@ -594,8 +594,8 @@ namespace Pelridex.Contacts.WinComponents
         public void EditLinkedAssociated(long otherId, string oldRelationshipName, string newRelationshipName)
         {
             var oldLink = new Relationship(otherId, oldRelationshipName);
-            int m = this.Contact.Associated.IndexOf(oldLink);
-            this.Contact.Associated[m].RelationshipTags = newRelationshipName;
+            int index = this.Contact.Associated.IndexOf(oldLink);
+            this.Contact.Associated[index].RelationshipTags = newRelationshipName;
             AssociatedUc.RefreshUI();
             associatedModified = true;
         }
