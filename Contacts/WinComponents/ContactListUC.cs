@@ -74,7 +74,7 @@ namespace Pelridex.Contacts.WinComponents
 				// Enter is reported through the double-click event so keyboard users open a
 				// contact the same way as with the mouse; like the click handlers, only when an
 				// item is selected.
-				EventsHelper.Fire(doubleClickItemHandler, this, new ContactListItemEventArgs(CurrentItem as ContactListItem));
+				EventsHelper.Fire(doubleClickItemHandler, this, new ContactListItemEventArgs(CurrentItem));
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace Pelridex.Contacts.WinComponents
 			if (CurrentItem == null)
 				return;
 			if (clickItemHandler != null)
-				clickItemHandler(this, new ContactListItemEventArgs(CurrentItem as T));
+				clickItemHandler(this, new ContactListItemEventArgs(CurrentItem));
 		}
 
 		EventHandler<ContactListItemEventArgs> doubleClickItemHandler;
@@ -149,7 +149,7 @@ namespace Pelridex.Contacts.WinComponents
 			if (CurrentItem == null)
 				return;
 			if (doubleClickItemHandler != null)
-				doubleClickItemHandler(this, new ContactListItemEventArgs(CurrentItem as T));
+				doubleClickItemHandler(this, new ContactListItemEventArgs(CurrentItem));
 		}
 
 		/// <summary>
@@ -162,9 +162,9 @@ namespace Pelridex.Contacts.WinComponents
 			// instead of flickering per item.
 			listBox1.BeginUpdate();
 			listBox1.Items.Clear();
-			foreach (var a in items)
+			foreach (var item in items)
 			{
-				listBox1.Items.Add(a);
+				listBox1.Items.Add(item);
 			}
 			listBox1.EndUpdate();
 		}
@@ -187,9 +187,9 @@ namespace Pelridex.Contacts.WinComponents
 		public void AddContactListItems(IList<T> items)
 		{
 			listBox1.BeginUpdate();
-			foreach (var a in items)
+			foreach (var item in items)
 			{
-				listBox1.Items.Add(a);
+				listBox1.Items.Add(item);
 			}
 			listBox1.EndUpdate();
 		}
@@ -236,10 +236,9 @@ namespace Pelridex.Contacts.WinComponents
 
 		public T GetItem(T item)
 		{
-			int i = listBox1.Items.IndexOf(item);
 			// IndexOf returns -1 when the item is not in the list, and that index is passed on as
 			// is.
-			return GetItem(i);
+			return GetItem(listBox1.Items.IndexOf(item));
 		}
 
 		public void SetFont(string fontName, Color color)
@@ -259,14 +258,14 @@ namespace Pelridex.Contacts.WinComponents
 			listBox1.BeginUpdate(); 
 			// Iterates a copied list, so removing items from listBox1 inside the loop does not
 			// disturb the enumeration.
-			foreach (T a in this.SelectedContactItems)
+			foreach (T item in this.SelectedContactItems)
 			{
-				DeleteContactListItemEventArgs args = new DeleteContactListItemEventArgs(a as ContactListItem);
+				DeleteContactListItemEventArgs args = new DeleteContactListItemEventArgs(item);
 				EventsHelper.Fire(removingItemHandler, this, args);
 				// An item leaves the list only when a RemovingItem handler sets Done; with no
 				// handlers nothing is removed.
 				if (args.Done)
-					listBox1.Items.Remove(a);
+					listBox1.Items.Remove(item);
 			}
 			listBox1.EndUpdate(); 
 		}
