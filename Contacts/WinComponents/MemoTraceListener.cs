@@ -98,11 +98,11 @@ namespace Pelridex.Contacts.WinComponents
 		{
 			if (box.InvokeRequired)
 			{
-				Action<string> ad = ProcessTextDelegate;
+				Action<string> callback = ProcessTextDelegate;
 				// Trace calls may come from any thread; BeginInvoke queues the append on the UI
 				// thread that owns the text box without waiting, as the UI thread may itself be
 				// waiting for the trace lock that this thread holds.
-				box.BeginInvoke(ad, text);
+				box.BeginInvoke(callback, text);
 			}
 			else
 				box.AppendText(text);
