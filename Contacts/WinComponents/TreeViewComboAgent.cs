@@ -8,7 +8,7 @@ namespace Pelridex.Contacts.WinComponents
 	using System.Windows.Forms;
 
 	/// <summary>
-	/// This is not working component, just a sample code showing how to bind a TreeView to a ComboBoxer.
+	/// This is not working component, just a sample code showing how to bind a TreeView to a ComboBox.
 	/// </summary>
 	public class TreeViewComboAgent
 	{
@@ -78,16 +78,16 @@ namespace Pelridex.Contacts.WinComponents
 			if (e.Index < 0)
 				return;
 			e.DrawBackground();
-			TreeNode tn = treeNodeList[e.Index];
+			TreeNode node = treeNodeList[e.Index];
 			// NodeFont is null unless set on the node, so the combo box font is the fallback.
-			Font tf = tn.NodeFont;
-			if (tf == null)
-				tf = comboBox.Font;
+			Font font = node.NodeFont;
+			if (font == null)
+				font = comboBox.Font;
 
 			// Each tree level shifts the text right by 20 pixels, e.g. a node at Level 2 starts 40
 			// pixels in and loses 40 pixels of width.
-			int indentWidth = tn.Level * indent;
-			e.Graphics.DrawString(tn.Text, tf, Brushes.Black, new RectangleF(e.Bounds.X + indentWidth, e.Bounds.Y, e.Bounds.Width - indentWidth, e.Bounds.Height));
+			int indentWidth = node.Level * indent;
+			e.Graphics.DrawString(node.Text, font, Brushes.Black, new RectangleF(e.Bounds.X + indentWidth, e.Bounds.Y, e.Bounds.Width - indentWidth, e.Bounds.Height));
 		}
 	}
 
