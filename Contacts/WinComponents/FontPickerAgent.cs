@@ -16,8 +16,7 @@ namespace Pelridex.Contacts.WinComponents
         
         public FontPickerAgent(ComboBox comboBox)
         {
-            FontFamily[] families = System.Drawing.FontFamily.Families;
-            foreach (FontFamily aFamily in families)
+            foreach (FontFamily aFamily in System.Drawing.FontFamily.Families)
             {
                 if (aFamily.IsStyleAvailable(FontStyle.Regular))
                     regularFontCollection.Add(aFamily.Name);
