@@ -493,7 +493,7 @@ namespace Pelridex.Contacts.WinComponents
 
             if (node.PrevNode != null)
             {
-                var p = node.Parent;
+                var parent = node.Parent;
                 // A TreeNode can belong to only one collection, so a clone is inserted and the
                 // original removed. The clone carries the same Name (id) and children.
                 TreeNode cloneNode = (TreeNode)node.Clone();
@@ -503,7 +503,7 @@ namespace Pelridex.Contacts.WinComponents
                 // The clone is inserted at the previous sibling's index before the original is
                 // removed. For node at 3: clone goes to 2, old 2 shifts to 3, the original at 4 is
                 // removed.
-                p.Nodes.Insert(node.PrevNode.Index, cloneNode);
+                parent.Nodes.Insert(node.PrevNode.Index, cloneNode);
                 node.Remove();
 
                 theTree.EndUpdate();
