@@ -834,7 +834,7 @@ namespace Pelridex.Contacts.WinComponents
                     // this import.
                     importedContactList.Clear();
 
-                    Form firstVisibleForm = GetFirstVisibleWindow() as Form;
+                    Form firstVisibleForm = GetFirstVisibleWindow();
 
                     try
                     {
@@ -913,9 +913,8 @@ namespace Pelridex.Contacts.WinComponents
                 }
 
                 Trace.WriteLine(e.Item.Name);
-                FmProgress frmProgress = progressFm;
-                frmProgress.Increment(1);
-                frmProgress.StatusText = frmProgress.Value.ToString() + " / " + frmProgress.Maximum.ToString();
+                progressFm.Increment(1);
+                progressFm.StatusText = progressFm.Value.ToString() + " / " + progressFm.Maximum.ToString();
             }
         }
 
@@ -995,7 +994,7 @@ namespace Pelridex.Contacts.WinComponents
         /// </summary>
         void importer_FailsOnImportingContact(object sender, ConfirmationEventArgs e)
         {
-            Form firstVisibleForm = GetFirstVisibleWindow() as Form;
+            Form firstVisibleForm = GetFirstVisibleWindow();
 
             if (firstVisibleForm == null)
                 return;
@@ -1064,7 +1063,7 @@ namespace Pelridex.Contacts.WinComponents
         {
             // firstVisibleForm may be null, in which case the message box has no owner. The log
             // tables are cleared only on Yes.
-            Form firstVisibleForm = GetFirstVisibleWindow() as Form;
+            Form firstVisibleForm = GetFirstVisibleWindow();
             if (MessageBox.Show(firstVisibleForm, "This will remove logs of sync. Next sync will be slow sync.", "Confirmation", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 contactsStorage.ClearLogTables();
@@ -1210,7 +1209,7 @@ namespace Pelridex.Contacts.WinComponents
             if (syncAgent == null)
             {
                 IContactsStorage contactStorage = Database.ContactsData.Instance;
-                string connectionString = Pelridex.Contacts.Database.ContactsData.Instance.ConnectionString; ;
+                string connectionString = Pelridex.Contacts.Database.ContactsData.Instance.ConnectionString;
                 Database.ChangeLogXmlToDb changeLogXmlToDb = new Pelridex.Contacts.Database.ChangeLogXmlToDb(contactStorage);
                 Database.ChangeLogXmlBuilder changeLogToXml = new Pelridex.Contacts.Database.ChangeLogXmlBuilder();
                 changeLogToXml.Init(connectionString, 1);
