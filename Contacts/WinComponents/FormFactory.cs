@@ -328,9 +328,9 @@ namespace Pelridex.Contacts.WinComponents
                 form.FormClosing += new FormClosingEventHandler(commandsWin_FormClosing);
                 form.Location = Settings.WindowsLayoutsSettings.CommandsWinLocation;
 
-                CommandsUC wuc = new CommandsUC(this);
-                wuc.ContactsStorage = contactsStorage;
-                commandsWin = new AgileWin<CommandsUC>(form, wuc, "Tool Box");
+                CommandsUC uc = new CommandsUC(this);
+                uc.ContactsStorage = contactsStorage;
+                commandsWin = new AgileWin<CommandsUC>(form, uc, "Tool Box");
             }
 
             commandsWin.ShowUp();
@@ -343,8 +343,8 @@ namespace Pelridex.Contacts.WinComponents
             {
                 CommonForm form = CreatePersistentForm();
                 form.Icon = Contacts.WinComponents.Properties.Resources.Options;
-                OptionsUC wuc = new OptionsUC(settings.WindowsOptions, settingsData);
-                optionsWin = new AgileWin<OptionsUC>(form, wuc, "Options");
+                OptionsUC uc = new OptionsUC(settings.WindowsOptions, settingsData);
+                optionsWin = new AgileWin<OptionsUC>(form, uc, "Options");
             }
 
             // Settings are reloaded into the control on every show, so the window reflects the
@@ -1085,8 +1085,8 @@ namespace Pelridex.Contacts.WinComponents
                 if (fileDlg.ShowDialog() == DialogResult.OK)
                 {
                     List<Contact> contacts = new List<Contact>();
-                    Database.CategoryRepresentation cr = new Pelridex.Contacts.Database.CategoryRepresentation(navData);
-                    cr.Init();
+                    Database.CategoryRepresentation categoryRepresentation = new Pelridex.Contacts.Database.CategoryRepresentation(navData);
+                    categoryRepresentation.Init();
                     // categories[i] holds the category paths of contacts[i]. People are added
                     // first, then companies, and each contact adds one path list, empty if it has
                     // no categories, so both lists always have the same length.
@@ -1096,28 +1096,28 @@ namespace Pelridex.Contacts.WinComponents
                     foreach (var item in people)
                     {
                         contacts.Add(contactsStorage.GetContact(item.Id));
-                        var tempNodes = navData.GetCategoriesOfContact(item.Id);
-                        List<string> tempStrings = new List<string>();
-                        foreach (var ci in tempNodes)
+                        var categoryIds = navData.GetCategoriesOfContact(item.Id);
+                        List<string> categoryPaths = new List<string>();
+                        foreach (var categoryId in categoryIds)
                         {
-                            tempStrings.Add(cr.GetCategoryPathOfPerson(ci));
+                            categoryPaths.Add(categoryRepresentation.GetCategoryPathOfPerson(categoryId));
                         }
 
-                        categories.Add(tempStrings);
+                        categories.Add(categoryPaths);
                     }
 
                     var companies = contactsSearch.SearchAllCompanies();
                     foreach (var item in companies)
                     {
                         contacts.Add(contactsStorage.GetContact(item.Id));
-                        var tempNodes = navData.GetCategoriesOfContact(item.Id);
-                        List<string> tempStrings = new List<string>();
-                        foreach (var ci in tempNodes)
+                        var categoryIds = navData.GetCategoriesOfContact(item.Id);
+                        List<string> categoryPaths = new List<string>();
+                        foreach (var categoryId in categoryIds)
                         {
-                            tempStrings.Add(cr.GetCategoryPathOfCompany(ci));
+                            categoryPaths.Add(categoryRepresentation.GetCategoryPathOfCompany(categoryId));
                         }
 
-                        categories.Add(tempStrings);
+                        categories.Add(categoryPaths);
                     }
 
                     Contacts.Xml.ContactToXml.CreateOcXml(contacts, categories, fileDlg.FileName);
