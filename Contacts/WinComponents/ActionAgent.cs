@@ -145,19 +145,19 @@ namespace Pelridex.Contacts.WinComponents
                                         Button.Image = Resources.EmailLauncher.ToBitmap();
                                     }
 
-                                    AddFirstButtonMenuItem("To:", (senderf, ee) =>
+                                    AddFirstButtonMenuItem("To:", (o, ee) =>
                                     {
                                         formFactory.EmailerLauncherAddTo(actionData);
                                     });
-                                    Button.DropDownItems.Add("CC:", null, (senderf, ee) =>
+                                    Button.DropDownItems.Add("CC:", null, (o, ee) =>
                                     {
                                         formFactory.EmailerLauncherAddCC(actionData);
                                     });
-                                    Button.DropDownItems.Add("BCC:", null, (senderf, ee) =>
+                                    Button.DropDownItems.Add("BCC:", null, (o, ee) =>
                                     {
                                         formFactory.EmailerLauncherAddBcc(actionData);
                                     });
-                                    Button.DropDownItems.Add("Emailer Launcher", null, (senderf, ee) =>
+                                    Button.DropDownItems.Add("Emailer Launcher", null, (o, ee) =>
                                     {
                                         formFactory.ShowEmailLauncher();
                                     });
@@ -257,7 +257,7 @@ namespace Pelridex.Contacts.WinComponents
                     else if (MapServices.AddressType == AddressType.IsMultiLine)
                     {
                         Button.DropDownItems.Add("Copy Multi-line Address to Clipboard", null, HandleCopyMultilineAddressToClipboard);
-                        Button.DropDownItems.Add("Convert Multi-line Address to Single Line", null, HandleConverMultilineAddressToSingleLine);
+                        Button.DropDownItems.Add("Convert Multi-line Address to Single Line", null, HandleConvertMultilineAddressToSingleLine);
                     }
                     break;
                 }
@@ -344,21 +344,21 @@ namespace Pelridex.Contacts.WinComponents
                             Button.Image = Resources.EmailLauncher.ToBitmap();
                         }
 
-                        AddFirstButtonMenuItem("To: (Selected)", (senderf, ee) =>
+                        AddFirstButtonMenuItem("To: (Selected)", (o, ee) =>
                         {
                             GetEmailAddressesAndDoSomething((args) =>
                             {
                                 formFactory.EmailerLauncherAddTo(args);
                             });
                         });
-                        Button.DropDownItems.Add("CC: (Selected)", null, (senderf, ee) =>
+                        Button.DropDownItems.Add("CC: (Selected)", null, (o, ee) =>
                         {
                             GetEmailAddressesAndDoSomething((args) =>
                             {
                                 formFactory.EmailerLauncherAddCC(args);
                             });
                         });
-                        Button.DropDownItems.Add("BCC: (Selected)", null, (senderf, ee) =>
+                        Button.DropDownItems.Add("BCC: (Selected)", null, (o, ee) =>
                         {
                             GetEmailAddressesAndDoSomething((args) =>
                             {
@@ -366,7 +366,7 @@ namespace Pelridex.Contacts.WinComponents
                             });
                         });
 
-                        Button.DropDownItems.Add("Email Launcher", null, (senderf, ee) =>
+                        Button.DropDownItems.Add("Email Launcher", null, (o, ee) =>
                         {
                             formFactory.ShowEmailLauncher();
                         });
@@ -525,7 +525,7 @@ namespace Pelridex.Contacts.WinComponents
             Clipboard.SetText(MapServices.Angular);
         }
 
-        void HandleConverMultilineAddressToSingleLine(object sender, EventArgs e)
+        void HandleConvertMultilineAddressToSingleLine(object sender, EventArgs e)
         {
             // Joins the address parts with ", ", for example "12 High St, Springfield, 4000".
             Clipboard.SetText(MapServices.ConvertToSingleLine(AdrFieldOption.IgnoreOtherFields, ", "));
@@ -734,33 +734,33 @@ namespace Pelridex.Contacts.WinComponents
         /// </summary>
         EmailClientType GetEmailClientType()
         {
-            EmailClientType ect = EmailClientType.Default;
+            EmailClientType clientType = EmailClientType.Default;
 
             switch (settings.WindowsOptions.EmailerType)
             {
                 case EmailerType.MSOutlook:
                     if (IsOutlookDefault())
                     {
-                        ect = EmailClientType.Outlook;
+                        clientType = EmailClientType.Outlook;
                     }
                     else
                     {
-                        ect = EmailClientType.Default;
+                        clientType = EmailClientType.Default;
                     }
                     break;
                 case EmailerType.OutlookExpress:
-                    ect = EmailClientType.Outlook;
+                    clientType = EmailClientType.Outlook;
                     break;
                 case EmailerType.Shell:
-                    ect = EmailClientType.Shell;
+                    clientType = EmailClientType.Shell;
                     break;
                 case EmailerType.EmailLauncher:
                     break;
                 default:
-                    ect = EmailClientType.Default;
+                    clientType = EmailClientType.Default;
                     break;
             }
-            return ect;
+            return clientType;
         }
 
         #region Handle Outlook Menu
