@@ -95,7 +95,7 @@ namespace Pelridex.Contacts
 		public uint GetUintValue(string key)
 		{
 			string val;
-			if (!buffer.TryGetValue(key, out val)) return (uint)0;
+			if (!buffer.TryGetValue(key, out val)) return 0;
 			// A value that is stored but not numeric throws FormatException rather than giving
 			// zero.
 			return Convert.ToUInt32(val);
@@ -141,21 +141,21 @@ namespace Pelridex.Contacts
 
 			set
 			{
-				string[] settingFlags = { System.Environment.NewLine };
+				string[] separators = { System.Environment.NewLine };
 				// The text is split on Environment.NewLine only, so text with bare "\n" line
 				// endings stays one line.
-				string[] lines = value.Split(settingFlags, StringSplitOptions.RemoveEmptyEntries);
+				string[] lines = value.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 				// The buffer is cleared before loading, so keys that are not in the new text are
 				// dropped.
 				ClearBuffer();
 				for (int i = 0; i < lines.Length; i++)
 				{
-					int u = lines[i].IndexOf('=');
+					int equalsIndex = lines[i].IndexOf('=');
 					// Lines with no '=' or with an empty key are skipped. The key ends at the
 					// first '=', so for "a=b=c" the key is "a" and the value is "b=c".
-					if (u >= 1)
+					if (equalsIndex >= 1)
 					{
-						AddSetting(lines[i].Substring(0, u), lines[i].Substring(lines[i].IndexOf('=') + 1, lines[i].Length - u - 1));
+						AddSetting(lines[i].Substring(0, equalsIndex), lines[i].Substring(lines[i].IndexOf('=') + 1, lines[i].Length - equalsIndex - 1));
 					}
 				}
 			}
