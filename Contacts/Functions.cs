@@ -47,8 +47,6 @@ namespace Pelridex.Contacts
 		/// <returns>Converted string</returns>
 		public static string StringArrayToCommaText(string[] textArray)
 		{
-			string result;
-
 			// Null and empty both give an empty string, so an empty result does not tell them
 			// apart.
 			if (textArray == null || textArray.Length == 0)
@@ -60,8 +58,7 @@ namespace Pelridex.Contacts
 			sb.Append(textArray[0]);
 			for (int i = 1; i < textArray.Length; i++)
 				sb.Append("," + textArray[i]);
-			result = sb.ToString();
-			return result;
+			return sb.ToString();
 		}
 
 		/// <summary>
@@ -71,8 +68,6 @@ namespace Pelridex.Contacts
 		/// <returns>Converted string</returns>
 		public static string StringCollectionToCommaText(StringCollection lines)
 		{
-			string result;
-
 			if (lines == null || lines.Count == 0)
 				return string.Empty;
 
@@ -80,8 +75,7 @@ namespace Pelridex.Contacts
 			sb.Append(lines[0]);
 			for (int i = 1; i < lines.Count; i++)
 				sb.Append("," + lines[i]);
-			result = sb.ToString();
-			return result;
+			return sb.ToString();
 		}
 
 
@@ -92,8 +86,6 @@ namespace Pelridex.Contacts
 		/// <returns>Converted string</returns>
 		public static string ListToCommaText(IList list)
 		{
-			string result;
-
 			if (list == null || list.Count == 0)
 				return string.Empty;
 
@@ -102,8 +94,7 @@ namespace Pelridex.Contacts
 			sb.Append(list[0].ToString());
 			for (int i = 1; i < list.Count; i++)
 				sb.Append("," + list[i].ToString());
-			result = sb.ToString();
-			return result;
+			return sb.ToString();
 		}
 
 		/// <summary>
@@ -113,8 +104,6 @@ namespace Pelridex.Contacts
 		/// <returns>Converted string</returns>
 		public static string IdListToCommaText(IList<long> list)
 		{
-			string result;
-
 			if (list == null || list.Count == 0)
 				return string.Empty;
 
@@ -122,8 +111,7 @@ namespace Pelridex.Contacts
 			sb.Append(list[0].ToString());
 			for (int i = 1; i < list.Count; i++)
 				sb.Append("," + list[i].ToString());
-			result = sb.ToString();
-			return result;
+			return sb.ToString();
 		}
 
 		/// <summary>
@@ -133,8 +121,6 @@ namespace Pelridex.Contacts
 		/// <returns>Converted string</returns>
 		public static string IdArrayToCommaText(long[] idArray)
 		{
-			string result;
-
 			if (idArray == null || idArray.Length == 0)
 				return string.Empty;
 
@@ -144,8 +130,7 @@ namespace Pelridex.Contacts
 			sb.Append(idArray[0]);
 			for (int i = 1; i < idArray.Length; i++)
 				sb.Append("," + idArray[i].ToString());
-			result = sb.ToString();
-			return result;
+			return sb.ToString();
 		}
 
 	}
