@@ -41,71 +41,71 @@ namespace Pelridex.Contacts.Configuration
 
 		public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context, SettingsPropertyCollection collection)
 		{
-			SettingsPropertyValueCollection spvc = new SettingsPropertyValueCollection();
+			SettingsPropertyValueCollection values = new SettingsPropertyValueCollection();
 
-			foreach (SettingsProperty pro in collection)
+			foreach (SettingsProperty setting in collection)
 			{
-				XElement xel = this.settingsRootElement.Element(pro.Name);
-				SettingsPropertyValue property = new SettingsPropertyValue(pro);
-				property.IsDirty = false;
+				XElement xel = this.settingsRootElement.Element(setting.Name);
+				SettingsPropertyValue value = new SettingsPropertyValue(setting);
+				value.IsDirty = false;
 				if (xel != null)
 				{
 					// These checks go by the default value's type name, because the provider
 					// stores these types in its own text formats, not in the SettingsBase
 					// serialized form.
-					if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Color")
+					if (value.PropertyValue != null && value.PropertyValue.GetType().Name == "Color")
 					{
-						property.PropertyValue = ParseToColor(xel.Value);
+						value.PropertyValue = ParseToColor(xel.Value);
 					}
-					else if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Point")
+					else if (value.PropertyValue != null && value.PropertyValue.GetType().Name == "Point")
 					{
-						property.PropertyValue = ParseToPoint(xel.Value);
+						value.PropertyValue = ParseToPoint(xel.Value);
 					}
-					else if (property.PropertyValue != null && property.PropertyValue.GetType().Name == "Size")
+					else if (value.PropertyValue != null && value.PropertyValue.GetType().Name == "Size")
 					{
-						property.PropertyValue = ParseToSize(xel.Value);
+						value.PropertyValue = ParseToSize(xel.Value);
 					}
 					else
 					{
 						// Other types are deserialized from this text by the settings base when
 						// the value is first read.
-						property.SerializedValue = xel.Value;
-						property.Deserialized = false;
+						value.SerializedValue = xel.Value;
+						value.Deserialized = false;
 					}
 				}
 				else
 				{
 					// A missing element falls back to the attribute default, or to an empty string
 					// when there is none.
-					property.SerializedValue = pro.DefaultValue == null ? String.Empty : pro.DefaultValue;
+					value.SerializedValue = setting.DefaultValue == null ? String.Empty : setting.DefaultValue;
 				}
 
-				spvc.Add(property);
+				values.Add(value);
 			}
-			return spvc;
+			return values;
 		}
 
 		public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection collection)
 		{
-			foreach (SettingsPropertyValue pro in collection)
+			foreach (SettingsPropertyValue value in collection)
 			{
-				if (pro.IsDirty)
+				if (value.IsDirty)
 				{
-					XElement xel = this.settingsRootElement.Element(pro.Name);
+					XElement xel = this.settingsRootElement.Element(value.Name);
 					if (xel == null)
 					{
-						xel = new XElement(pro.Name);
+						xel = new XElement(value.Name);
 						this.settingsRootElement.Add(xel);
 					}
-					if (pro.PropertyValue is Color)
+					if (value.PropertyValue is Color)
 					{
-						Color color = (Color)pro.PropertyValue;
+						Color color = (Color)value.PropertyValue;
 						// A colour is stored as its signed ARGB integer, for example opaque white
 						// becomes -1. Point and Size use their serialized text, such as "10, 10".
 						xel.Value = Convert.ToString(color.ToArgb());
 					}
 					else
-						xel.Value = pro.SerializedValue == null ? String.Empty : pro.SerializedValue.ToString();
+						xel.Value = value.SerializedValue == null ? String.Empty : value.SerializedValue.ToString();
 				}
 			}
 		}
