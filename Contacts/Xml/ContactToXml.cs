@@ -144,7 +144,7 @@ namespace Pelridex.Contacts.Xml
         {
             // The creation date is stored in UTC, for example 20240102T030405Z, using the Z suffix
             // rather than a local offset.
-            var contactsElem = new XElement("OpenContacts",
+            var openContactsElem = new XElement("OpenContacts",
                 new XElement("Version_Info",
                     new XAttribute("MajorVersion", 1),
                     new XAttribute("MinorVersion", 4)),
@@ -155,7 +155,7 @@ namespace Pelridex.Contacts.Xml
 
             // Written without indentation, so the file holds no whitespace text nodes between
             // elements.
-            contactsElem.Save(fileName, SaveOptions.DisableFormatting);
+            openContactsElem.Save(fileName, SaveOptions.DisableFormatting);
 
         }
 
