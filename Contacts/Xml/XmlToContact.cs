@@ -28,16 +28,14 @@ namespace Pelridex.Contacts.Xml
             {
                 // Ids are always 0 here; the objects are new and not yet tied to any stored
                 // record.
-                var c = new Company(0, contactElement.Attribute("Name").Value, notesValue);
-                contact = c;
+                contact = new Company(0, contactElement.Attribute("Name").Value, notesValue);
             }
             else
             {
                 // Person attributes are read directly, so a person element lacking Surname,
                 // GivenName, MidName or Title throws.
-                var p = new Person(0, contactElement.Attribute("Name").Value,
+                contact = new Person(0, contactElement.Attribute("Name").Value,
                     contactElement.Attribute("Surname").Value, contactElement.Attribute("GivenName").Value, contactElement.Attribute("MidName").Value, contactElement.Attribute("Title").Value, notesValue);
-                contact = p;
             }
 
             #region Sections
@@ -66,10 +64,9 @@ namespace Pelridex.Contacts.Xml
                         var fields = fieldsElement.Elements("Field");
                         if (fields != null)
                         {
-                            foreach (var field in fields)
+                            foreach (var fieldElement in fields)
                             {
-                                var f = new Field(0, field.Attribute("Name").Value, field.Attribute("Value").Value);
-                                section.Fields.Add(f);
+                                section.Fields.Add(new Field(0, fieldElement.Attribute("Name").Value, fieldElement.Attribute("Value").Value));
                             }
                         }
                     }
@@ -95,8 +92,7 @@ namespace Pelridex.Contacts.Xml
             var contactElements = contactsElement.Elements("Contact");
             foreach (var element in contactElements)
             {
-                var contact = CreateContact(element);
-                contacts.Add(contact);
+                contacts.Add(CreateContact(element));
             }
 
             return contacts;
@@ -233,9 +229,9 @@ namespace Pelridex.Contacts.Xml
                     var pair = new ContactAndCategories();
                     pair.ContactName = contactName;
                     var categoryElements = categoriesElement.Elements("Category");
-                    foreach (var catege in categoryElements)
+                    foreach (var categoryElement in categoryElements)
                     {
-                        pair.CategoryPaths.Add(catege.Attribute("Name").Value);
+                        pair.CategoryPaths.Add(categoryElement.Attribute("Name").Value);
                     }
 
                     if (pair.CategoryPaths.Count > 0)
