@@ -101,8 +101,7 @@ namespace Pelridex.Contacts.Database
                 // transaction is rolled back and the exception is rethrown.
                 dbAccess.CommitTrans();
 
-                long categoryId = Convert.ToInt64(spAddCategory.ReturnedValue);
-                return categoryId;
+                return Convert.ToInt64(spAddCategory.ReturnedValue);
             }
             catch (Exception)
             {
@@ -123,11 +122,11 @@ namespace Pelridex.Contacts.Database
             IDictionary<long, string> theCatPaths = isCompany ? catRep.CategoryPathsOfCompanies : catRep.CategoryPathsOfPeople;
             // Path matching ignores case, so "work/clients" reuses an existing "Work/Clients"
             // instead of creating a new one.
-            Dictionary<string, long> theComparer=new Dictionary<string,long>(StringComparer.CurrentCultureIgnoreCase);
+            Dictionary<string, long> idsByPath=new Dictionary<string,long>(StringComparer.CurrentCultureIgnoreCase);
             foreach (var item in theCatPaths)
             {
                 // Two categories may share a path; the later one is reused.
-                theComparer[item.Value] = item.Key;
+                idsByPath[item.Value] = item.Key;
             }
             long result;
             foreach (var newPath in newPaths)
@@ -145,7 +144,7 @@ namespace Pelridex.Contacts.Database
                         path= cat;
                     else
                         path=path+'/'+cat;
-                    if (theComparer.TryGetValue(path, out result))
+                    if (idsByPath.TryGetValue(path, out result))
                     {
                         lastCatId = result;
                         continue;
@@ -160,13 +159,13 @@ namespace Pelridex.Contacts.Database
                         result = ((ICategoryData)this).AddCategory(cat, orderNo, lastCatId, isCompany);
                         // The new path is recorded so later paths in the same call reuse it
                         // instead of creating it again.
-                        theComparer.Add(path, result);
+                        idsByPath.Add(path, result);
                         lastCatId = result;
                     }
                 }
             }
             // The returned map holds both the existing paths and the created ones, keyed by path.
-            return theComparer;
+            return idsByPath;
         }
 
     }
