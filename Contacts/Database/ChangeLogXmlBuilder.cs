@@ -114,80 +114,79 @@ namespace Pelridex.Contacts.Database
 
         private void HandleDeletedContacts()
         {
-            using (ReaderHelper ds = dbAccess.ReadQuery(string.Format("select ContactId as id from DeletionLog where DeletionTime>{0}", lastAnchorText)))
+            using (ReaderHelper reader = dbAccess.ReadQuery(string.Format("select ContactId as id from DeletionLog where DeletionTime>{0}", lastAnchorText)))
             {
-                while (ds.Read())
+                while (reader.Read())
                 {
-                    DeletionElement.Add(new XElement("D", new XAttribute("ID", ds.GetInt64("Id")))); ;
+                    DeletionElement.Add(new XElement("D", new XAttribute("ID", reader.GetInt64("Id"))));
                 }
             }
         }
 
         /// <summary>
-        /// The flag is true for new contacts and false for updated ones. Each row must contain
+        /// isNew is true for new contacts and false for updated ones. Each row must contain
         /// IsCompany, Id and the six name and notes columns read below.
         /// </summary>
-        private void ProcessLoggedContacts(ReaderHelper ds, bool newOrUpdate)
+        private void ProcessLoggedContacts(ReaderHelper reader, bool isNew)
         {
             Func<string, XElement> generateFieldElement = fieldName =>
             {
-                string v = ds.GetString(fieldName);
                 return new XElement("Field",
                      new XAttribute("Name", fieldName),
                        new XAttribute("Section", string.Empty),
-                       v); ;
+                       reader.GetString(fieldName));
             };
 
-            while (ds.Read())
+            while (reader.Read())
             {
-                short isCompany = ds.GetInt16("IsCompany");
-                long contactId = ds.GetInt64("Id");
+                short isCompany = reader.GetInt16("IsCompany");
+                long contactId = reader.GetInt64("Id");
 
                 XElement contactElement = new XElement("C",  //person or company
                     new XAttribute("ID", contactId),
                     new XAttribute("IsCompany", isCompany)
                     );
 
-                if (newOrUpdate)
+                if (isNew)
                     NewElement.Add(contactElement);
                 else
                     UpdateElement.Add(contactElement);
 
-                XElement fe = generateFieldElement("FullName");
+                XElement fieldElement = generateFieldElement("FullName");
                 // The full name is kept only for the trace line written after the section fields
                 // have been added.
-                string fullName = fe.Value;
-                if (fe != null)
-                    contactElement.Add(fe);
+                string fullName = fieldElement.Value;
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
 
-                fe = generateFieldElement("Surname");
-                if (fe != null)
-                    contactElement.Add(fe);
-                fe = generateFieldElement("GivenName");
-                if (fe != null)
-                    contactElement.Add(fe);
-                fe = generateFieldElement("MidName");
-                if (fe != null)
-                    contactElement.Add(fe);
-                fe = generateFieldElement("Title");
-                if (fe != null)
-                    contactElement.Add(fe);
-                fe = generateFieldElement("Notes");
-                if (fe != null)
-                    contactElement.Add(fe);
+                fieldElement = generateFieldElement("Surname");
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
+                fieldElement = generateFieldElement("GivenName");
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
+                fieldElement = generateFieldElement("MidName");
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
+                fieldElement = generateFieldElement("Title");
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
+                fieldElement = generateFieldElement("Notes");
+                if (fieldElement != null)
+                    contactElement.Add(fieldElement);
 
                 // One extra query runs per contact to collect its section fields, each one tagged
                 // with its section name.
-                using (ReaderHelper ds2 = dbAccess.ReadQuery("select Sections.Name as SectionName, FieldName, FieldValue from SectionFields, sections where sections.id=sectionfields.sectionId and sections.ContactId =" + contactId.ToString()))
+                using (ReaderHelper fieldReader = dbAccess.ReadQuery("select Sections.Name as SectionName, FieldName, FieldValue from SectionFields, sections where sections.id=sectionfields.sectionId and sections.ContactId =" + contactId.ToString()))
                 {
-                    while (ds2.Read())
+                    while (fieldReader.Read())
                     {
                         contactElement.Add(new XElement("Field",
-                            new XAttribute("Name", ds2.GetString("FieldName")),
-                            new XAttribute("Section", ds2.GetString("SectionName")), ds2.GetString("FieldValue")));
+                            new XAttribute("Name", fieldReader.GetString("FieldName")),
+                            new XAttribute("Section", fieldReader.GetString("SectionName")), fieldReader.GetString("FieldValue")));
                     }
                 }
-                Trace.WriteLine((newOrUpdate ? "To add " : "To update ") + fullName);
+                Trace.WriteLine((isNew ? "To add " : "To update ") + fullName);
             }
         }
 
@@ -196,9 +195,9 @@ namespace Pelridex.Contacts.Database
         //  </C>
         private void HandleNewContacts()
         {
-            using (ReaderHelper ds = dbAccess.ReadQuery(string.Format("select * from People where CreateDate>{0}", lastAnchorText)))
+            using (ReaderHelper reader = dbAccess.ReadQuery(string.Format("select * from People where CreateDate>{0}", lastAnchorText)))
             {
-                ProcessLoggedContacts(ds, true);
+                ProcessLoggedContacts(reader, true);
             }
         }
 
@@ -208,11 +207,11 @@ namespace Pelridex.Contacts.Database
             // had its own row, a section field or a field deletion changed after it. Contacts with
             // field deletions are included even when they are new. The left join keeps contacts
             // that have no section fields.
-            using (ReaderHelper dr = dbAccess.ReadQuery(string.Format("select distinct People.* from people left join sectionfields on sectionfields.contactId=people.ID where " + 
+            using (ReaderHelper reader = dbAccess.ReadQuery(string.Format("select distinct People.* from people left join sectionfields on sectionfields.contactId=people.ID where " + 
                 "(( People.CreateDate<={0}  and People.DateModified>{0}) or (sectionfields.datemodified>{0} and People.CreateDate<={0})) " + 
                 "union distinct select distinct People.* from People, fielddeletionlog where contactId=people.ID and fielddeletionlog.changetime > {0}", lastAnchorText)))
             {
-                ProcessLoggedContacts(dr, false);
+                ProcessLoggedContacts(reader, false);
             }
 
         }
