@@ -90,7 +90,7 @@ namespace Pelridex.Contacts.Database
         /// </summary>
         private Contact HandleNewCElement(XElement element)
         {
-            long localId = long.Parse(element.Attribute("ID").Value);
+            long incomingId = long.Parse(element.Attribute("ID").Value);
             long existingContactIdWithSameName;
             Contact contact = ConstructContactFromCElement(element, out existingContactIdWithSameName);
             Contact savedContact;
@@ -111,7 +111,7 @@ namespace Pelridex.Contacts.Database
 
             // Uses the stored Id after saving, so both the new and the merged cases map to the
             // record that really holds the data.
-            IdMap.Add(new KeyValuePair<long, long>(localId, savedContact.Id));
+            IdMap.Add(new KeyValuePair<long, long>(incomingId, savedContact.Id));
 
             NamesOfAddedContacts.Add(savedContact.FullName);
             return savedContact;
@@ -178,28 +178,28 @@ namespace Pelridex.Contacts.Database
 
             foreach (var section in contact2.Sections)
             {
-                Section sec1 = null;
-                foreach (var sect in contact1.Sections)
+                Section matchedSection = null;
+                foreach (var storedSection in contact1.Sections)
                 {
                     // Sections are matched by exact, case-sensitive name. A field whose name
                     // already exists in the matched section takes the incoming value; any other
                     // field is appended.
-                    if (sect.Name == section.Name)
+                    if (storedSection.Name == section.Name)
                     {
-                        sec1 = sect;
+                        matchedSection = storedSection;
                         foreach (Field field in section.Fields)
                         {
-                            Field f = null;
-                            foreach (Field f1 in sect.Fields)
-                                if (f1.Name == field.Name)
+                            Field matchedField = null;
+                            foreach (Field storedField in storedSection.Fields)
+                                if (storedField.Name == field.Name)
                                 {
-                                    f = f1;
+                                    matchedField = storedField;
                                     break;
                                 }
-                            if (f == null)
-                                sect.Fields.Add(field);
+                            if (matchedField == null)
+                                storedSection.Fields.Add(field);
                             else
-                                f.Value = field.Value;
+                                matchedField.Value = field.Value;
 
                         }
                         // Only the first stored section with that name receives the fields.
@@ -208,7 +208,7 @@ namespace Pelridex.Contacts.Database
                 }
 
                 // Unmatched sections are added as the same object taken from contact2, not a copy.
-                if (sec1 == null)
+                if (matchedSection == null)
                     contact1.Sections.Add(section);
 
             }
@@ -231,10 +231,10 @@ namespace Pelridex.Contacts.Database
             string name = string.Empty, surname = string.Empty, givenName = string.Empty, midName = string.Empty, title = string.Empty, memo=string.Empty;
 
 
-            foreach (XElement field_element in fieldElements)
+            foreach (XElement fieldElement in fieldElements)
             {
-                string fieldName = field_element.Attribute("Name").Value;
-                string fieldValue = field_element.Value;
+                string fieldName = fieldElement.Attribute("Name").Value;
+                string fieldValue = fieldElement.Value;
 
                 // Unrecognised unsectioned names are ignored. A repeated name keeps its last
                 // value.
@@ -253,19 +253,15 @@ namespace Pelridex.Contacts.Database
             }
 
             Contact c;
-            Person p;
-            Company co;
             if (isCompany)
             {
                 // Companies take only the full name and memo; any surname, given name, middle name
                 // or title in the log is dropped.
-                co = new Company(0, name, memo);
-                c = co;
+                c = new Company(0, name, memo);
             }
             else
             {
-                p = new Person(0, name, surname, givenName, midName, title, memo);
-                c = p;
+                c = new Person(0, name, surname, givenName, midName, title, memo);
             }
 
 
