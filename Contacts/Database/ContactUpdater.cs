@@ -96,8 +96,7 @@ namespace Pelridex.Contacts.Database
                 // The stored procedure hands back the new row's key through the returned
                 // parameter. The caller uses this id in place of the 0 that marked the section as
                 // new.
-                long id = Convert.ToInt64(sp.ReturnedValue);
-                return id;
+                return Convert.ToInt64(sp.ReturnedValue);
             }
             catch (FbException fbex)
             {
