@@ -232,11 +232,11 @@ namespace Pelridex.Contacts.Database
         {
             Person newPerson = new Person(0L, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty);
             Section section;
-            foreach (var ps in settings.PredefinedSectionsOfNewPerson)
+            foreach (var predefinedSection in settings.PredefinedSectionsOfNewPerson)
             {
-                section = new Section(ps.SectionName);
-                foreach (var fn in ps.FieldNames)
-                    section.AddField(fn, String.Empty);
+                section = new Section(predefinedSection.SectionName);
+                foreach (var fieldName in predefinedSection.FieldNames)
+                    section.AddField(fieldName, String.Empty);
 
                 newPerson.Sections.Add(section);
             }
@@ -248,11 +248,11 @@ namespace Pelridex.Contacts.Database
         {
             Company newCompany = new Company(0L, String.Empty, String.Empty);
             Section section;
-            foreach (var ps in settings.PredefinedSectionsOfNewCompany)
+            foreach (var predefinedSection in settings.PredefinedSectionsOfNewCompany)
             {
-                section = new Section(ps.SectionName);
-                foreach (var fn in ps.FieldNames)
-                    section.AddField(fn, String.Empty);
+                section = new Section(predefinedSection.SectionName);
+                foreach (var fieldName in predefinedSection.FieldNames)
+                    section.AddField(fieldName, String.Empty);
 
                 newCompany.Sections.Add(section);
             }
@@ -299,8 +299,8 @@ namespace Pelridex.Contacts.Database
             {
                 dbAccess.BeginTrans();
                 dbAccess.RunSql(String.Format("delete from PeopleCategory where contactId = {0}", contactId));
-                foreach (var cateId in categories)
-                    dbAccess.RunSql(String.Format("insert into PeopleCategory (contactId, categoryId) values ({0}, {1})", contactId, cateId));
+                foreach (var categoryId in categories)
+                    dbAccess.RunSql(String.Format("insert into PeopleCategory (contactId, categoryId) values ({0}, {1})", contactId, categoryId));
 
                 dbAccess.CommitTrans();
 
@@ -380,15 +380,15 @@ namespace Pelridex.Contacts.Database
         /// </summary>
         bool IContactsStorage.CreateLink(RelationshipLink link)
         {
-            var id1 = this.GetContactId(link.Main);
-            if (id1 == 0L)
+            var mainId = this.GetContactId(link.Main);
+            if (mainId == 0L)
                 return false;
 
-            var id2 = this.GetContactId(link.Other);
-            if (id2 == 0L)
+            var otherId = this.GetContactId(link.Other);
+            if (otherId == 0L)
                 return false;
 
-            contactUpdater.AddRelationship(id1, id2, link.RelationshipTags);
+            contactUpdater.AddRelationship(mainId, otherId, link.RelationshipTags);
             return true;
         }
 

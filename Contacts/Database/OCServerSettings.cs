@@ -107,13 +107,13 @@ namespace Pelridex.Contacts.Database
             sectionNames.AddRange(WindowsOptions.PersonSections.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
             foreach (var sectionName in sectionNames)
             {
-                PredefinedSection ps = new PredefinedSection();
-                ps.SectionName = sectionName;
+                PredefinedSection predefinedSection = new PredefinedSection();
+                predefinedSection.SectionName = sectionName;
                 StringCollection fieldNames = settingsData.GetFieldsOfPredefinedSection(sectionName);
                 foreach (var fieldName in fieldNames)
-                    ps.FieldNames.Add(fieldName);
+                    predefinedSection.FieldNames.Add(fieldName);
 
-                this.predefinedSectionsOfNewPerson.Add(ps);
+                this.predefinedSectionsOfNewPerson.Add(predefinedSection);
             }
         }
 
@@ -135,13 +135,13 @@ namespace Pelridex.Contacts.Database
             sectionNames.AddRange(WindowsOptions.CompanySections.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
             foreach (var sectionName in sectionNames)
             {
-                PredefinedSection ps = new PredefinedSection();
-                ps.SectionName = sectionName;
+                PredefinedSection predefinedSection = new PredefinedSection();
+                predefinedSection.SectionName = sectionName;
                 StringCollection fieldNames = settingsData.GetFieldsOfPredefinedSection(sectionName);
                 foreach (var fieldName in fieldNames)
-                    ps.FieldNames.Add(fieldName);
+                    predefinedSection.FieldNames.Add(fieldName);
 
-                this.predefinedSectionsOfNewCompany.Add(ps);
+                this.predefinedSectionsOfNewCompany.Add(predefinedSection);
             }
         }
 
