@@ -31,15 +31,15 @@ namespace Pelridex.Contacts.Database
 
         public IList<long> GetCategoriesOfContact(long contactId)
         {
-            IList<long> cateIdList = new List<long>();
+            IList<long> categoryIds = new List<long>();
             using (var reader = this.dbAccess.ReadQuery(String.Format("select CategoryId from PeopleCategory where ContactId ={0}", contactId)))
             {
                 while (reader.Read())
                 {
-                    cateIdList.Add(reader.GetInt64(0));
+                    categoryIds.Add(reader.GetInt64(0));
                 }
 
-                return cateIdList;
+                return categoryIds;
             }
         }
 
@@ -80,10 +80,10 @@ namespace Pelridex.Contacts.Database
         /// three times, over 1000, 1000 and 500 ids, and the counts of the batches are added up
         /// before they are compared with the full total of 2500.
         /// </summary>
-        void INavigationData.GetCategoriesOfContacts(IList<long> contacts, out IList<long> fullySharedCategories, out IList<long> partiallySharedContacts)
+        void INavigationData.GetCategoriesOfContacts(IList<long> contacts, out IList<long> fullySharedCategories, out IList<long> partiallySharedCategories)
         {
             IList<long> fullySharedCategoriesInternal = new Collection<long>();
-            IList<long> partiallySharedContactsInternal = new Collection<long>();
+            IList<long> partiallySharedCategoriesInternal = new Collection<long>();
             Dictionary<long, int> counts = new Dictionary<long, int>();
             Action<StringBuilder> lookup = someContacts =>
             {
@@ -123,11 +123,11 @@ namespace Pelridex.Contacts.Database
                 if (categoryCount.Value == contacts.Count)
                     fullySharedCategoriesInternal.Add(categoryCount.Key);
                 else if (categoryCount.Value < contacts.Count)
-                    partiallySharedContactsInternal.Add(categoryCount.Key);
+                    partiallySharedCategoriesInternal.Add(categoryCount.Key);
             }
 
             fullySharedCategories = fullySharedCategoriesInternal;
-            partiallySharedContacts = partiallySharedContactsInternal;
+            partiallySharedCategories = partiallySharedCategoriesInternal;
         }
 
 
@@ -140,10 +140,10 @@ namespace Pelridex.Contacts.Database
             {
                 dbAccess.BeginTrans();
                 var actualCategories = this.GetCategoriesOfContact(contactId);
-                foreach (var cateId in categories)
+                foreach (var categoryId in categories)
                 {
-                    if (!actualCategories.Contains(cateId))
-                        dbAccess.RunSql(String.Format("insert into PeopleCategory (contactId, categoryId) values ({0}, {1})", contactId, cateId));
+                    if (!actualCategories.Contains(categoryId))
+                        dbAccess.RunSql(String.Format("insert into PeopleCategory (contactId, categoryId) values ({0}, {1})", contactId, categoryId));
                 }
 
                 dbAccess.CommitTrans();
