@@ -43,7 +43,7 @@ namespace Pelridex.Contacts.Database
         }
 
         /// <summary>
-        /// Only Id and FullName are read back by QueryAndReternContactItems; the name parts only
+        /// Only Id and FullName are read back by QueryAndReturnContactItems; the name parts only
         /// widen the select.
         /// </summary>
         const String contactFields = "Id, FullName, surname, givenname, midname";
@@ -67,11 +67,11 @@ namespace Pelridex.Contacts.Database
                 sqlText = string.Format("select {0} "
                     + "from people "
                     + "where OwnerId={1} and isCompany=0 order by FullName", contactFields, OwnerId);
-                return QueryAndReternContactItems(sqlText);
+                return QueryAndReturnContactItems(sqlText);
 
             }
 
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
 
         }
 
@@ -93,17 +93,17 @@ namespace Pelridex.Contacts.Database
                 sqlText = string.Format("select {0} "
                     + "from people "
                     + "where OwnerId={1} and isCompany=1 order by FullName", contactFields, OwnerId);
-                return QueryAndReternContactItems(sqlText);
+                return QueryAndReturnContactItems(sqlText);
             }
 
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
         }
 
         /// <summary>
         /// Every query handed here must select Id as column 0 (a 64-bit integer) and FullName as
         /// column 1 (a string). An empty result gives an empty list, never null.
         /// </summary>
-        private IList<ContactListItem> QueryAndReternContactItems(string sqlText)
+        private IList<ContactListItem> QueryAndReturnContactItems(string sqlText)
         {
             List<ContactListItem> contactItems = new List<ContactListItem>();
             using (ReaderHelper r = dbAccess.ReadQuery(sqlText))
@@ -136,7 +136,7 @@ namespace Pelridex.Contacts.Database
             else
                 throw new ArgumentOutOfRangeException("categoryId", "wrong category id, not in range");
 
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
         }
 
         IList<ContactListItem> IContactsSearch.SearchPeopleByName(string partialName)
@@ -145,14 +145,14 @@ namespace Pelridex.Contacts.Database
             // test, so an empty name matches every person. Single quotes are doubled so a name
             // like O'Brien stays inside the literal.
             string sqlText = string.Format("select {0} from people where OwnerId={2} and isCompany=0 and FullName containing '{1}' order by FullName", contactFields, (partialName ?? string.Empty).Replace("'", "''"), OwnerId);
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
         }
 
         IList<ContactListItem> IContactsSearch.SearchCompaniesByName(string partialName)
         {
             // Same matching rules as SearchPeopleByName, restricted to companies.
             string sqlText = string.Format("select {0} from people where OwnerId={2} and isCompany=1 and FullName containing '{1}' order by FullName", contactFields, (partialName ?? string.Empty).Replace("'", "''"), OwnerId);
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
         }
 
         IList<ContactListItem> IContactsSearch.SearchByCategories(IList<long> categoriesIds)
@@ -163,19 +163,19 @@ namespace Pelridex.Contacts.Database
                     + "from people, PeopleCategory "
                     + "where Id=ContactId and  CategoryId in ({0}) and people.OwnerId={1} "
                     + "order by FullName", Functions.IdListToCommaText(categoriesIds), OwnerId);
-            return QueryAndReternContactItems(sqlText);
+            return QueryAndReturnContactItems(sqlText);
         }
 
         IList<ContactListItem> IContactsSearch.SearchAllCompanies()
         {
             const String sqlText = "select {0} from people where OwnerId={1} and isCompany=1 order by FullName";
-            return QueryAndReternContactItems(string.Format(sqlText, contactFields, OwnerId));
+            return QueryAndReturnContactItems(string.Format(sqlText, contactFields, OwnerId));
         }
 
         IList<ContactListItem> IContactsSearch.SearchAllPeople()
         {
             const String sqlText = "select {0} from people where OwnerId={1} and isCompany=0 order by FullName";
-            return QueryAndReternContactItems(string.Format(sqlText, contactFields, OwnerId));
+            return QueryAndReturnContactItems(string.Format(sqlText, contactFields, OwnerId));
         }
 
         string IContactsSearch.GetEmailAddressOfContact(long id)
