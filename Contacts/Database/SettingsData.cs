@@ -66,7 +66,7 @@ namespace Pelridex.Contacts.Database
                 string.Format("select * from predefinedfields where ownerid={0}", OwnerId)))
             {
                 // Keyed by FieldName; a duplicate name for one owner makes Add throw.
-                Dictionary<string, FieldProperties> fieldSchemos = new Dictionary<string, FieldProperties>();
+                Dictionary<string, FieldProperties> fieldSchemas = new Dictionary<string, FieldProperties>();
 
                 while (r.Read())
                 {
@@ -77,9 +77,9 @@ namespace Pelridex.Contacts.Database
                     Boolean autoComplete = r.GetInt16("Autocomplete") == 1;
                     Boolean multiline = r.GetInt16("MultiLine") == 1;
 
-                    fieldSchemos.Add(fieldName, new FieldProperties(fieldType, fieldAction, autoComplete, multiline));
+                    fieldSchemas.Add(fieldName, new FieldProperties(fieldType, fieldAction, autoComplete, multiline));
                 }
-                return fieldSchemos;
+                return fieldSchemas;
 
             }
 
@@ -297,18 +297,18 @@ namespace Pelridex.Contacts.Database
             }
 
             StringCollection newList = new StringCollection();
-            foreach (string s in originalList)
+            foreach (string storedValue in originalList)
             {
-                string[] sList = s.Split(',');
+                string[] parts = storedValue.Split(',');
                 // A value without a comma is added unchanged and untrimmed, even if the same name
                 // is already in the list.
-                if (sList.Length == 1)
-                    newList.Add(s);//Let duplications be there for a while so that the data settings can be cleaned up by the user.
+                if (parts.Length == 1)
+                    newList.Add(storedValue);//Let duplications be there for a while so that the data settings can be cleaned up by the user.
                 else
                 {
-                    foreach (string s2 in sList)
+                    foreach (string part in parts)
                     {
-                        string trimmed = s2.Trim();
+                        string trimmed = part.Trim();
                         // A split part is skipped only when an identical name is already present,
                         // for example "Friend, Colleague" after "Friend" adds just "Colleague".
                         if (newList.IndexOf(trimmed) < 0)
